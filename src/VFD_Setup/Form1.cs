@@ -1,0 +1,410 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using System.Windows.Forms;
+using System.IO.Ports;
+using System.Management;
+using System.Runtime.CompilerServices;
+using DeviceFirmware;
+using PrinterCommands;
+using SerialPortHelper;
+
+namespace VFD_Setup
+{
+    public partial class Form1 : Form
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void SelectModelFromText(object sender, EventArgs e)
+        {
+            string text = SlotBox5.Text;
+            if (text.Contains(StringTable.Strings.Get(15982))) text = (text.Contains(StringTable.Strings.Get(15992))) ? StringTable.Strings.Get(0) :
+                                     StringTable.Strings.Get(70);
+            else
+                if (portBox.SelectedItem.ToString().Contains(StringTable.Strings.Get(15982))) text = (portBox.SelectedItem.ToString().Contains(StringTable.Strings.Get(15992))) ? StringTable.Strings.Get(0) :
+                                     StringTable.Strings.Get(70);
+            else
+            if ((text.Contains(StringTable.Strings.Get(16000)) | text.Contains(StringTable.Strings.Get(16010))) | text.Contains(StringTable.Strings.Get(16020)))  text = (text.Contains(StringTable.Strings.Get(15992))) ? StringTable.Strings.Get(56) :
+                                                                                                                                                                                                  StringTable.Strings.Get(102);
+            for (int i = 0; i < keywords.Length; i++) if (text.Contains(keywords[i])) ModelCombo.SelectedIndex = i;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void TabButton_Click(object sender, EventArgs e)
+        {
+            foreach (Button button in new Button[] { resetButton2, applyButton, scanButton, finishButton, ReadButton, tabButton6 })
+                if (sender.Equals(button)) mainTabs.SelectedIndex = Array.IndexOf(new Button[] { resetButton2, applyButton, scanButton, finishButton, ReadButton, tabButton6 }, button);
+            // The baud rate can be changed only on tabs after the third.
+            baudRateBox.Enabled = (mainTabs.SelectedIndex > 2);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void SaveSettings_Click(object sender, EventArgs e)
+        {
+            SaveFileDialog dialog = new SaveFileDialog {
+                Filter = StringTable.Strings.Get(16030), Title = StringTable.Strings.Get(16068)
+            };
+            dialog.ShowDialog();
+            // The dialog result is not checked; a cancelled dialog leaves FileName empty.
+            if (dialog.FileName != "")
+            {
+                // An empty model box is filled from ModelCombo so the saved line still carries
+                // text for keyword matching on load.
+                SlotBox5.Text = (SlotBox5.Text == "") ? ModelCombo.SelectedItem.ToString() : SlotBox5.Text;
+                StreamWriter writer = new StreamWriter(dialog.FileName);
+                // The fields are read back by position as values[0]..values[9], so this order must
+                // match LoadSettings.
+                writer.WriteLine(DeviceMode.ToString() + StringTable.Strings.Get(286) + SlotBox5.Text +
+                                     StringTable.Strings.Get(286) + OrientationCombo.SelectedIndex + StringTable.Strings.Get(286) + ItemsTwoCombo.SelectedIndex + StringTable.Strings.Get(286) + ListCombo.SelectedIndex +
+                                     StringTable.Strings.Get(286) + CodePageCombo.SelectedIndex + StringTable.Strings.Get(286) + DisplayCombo.SelectedIndex + StringTable.Strings.Get(286) +
+                                     IntervalCombo.SelectedIndex + StringTable.Strings.Get(286) + (FlagOneCheck.Checked ? StringTable.Strings.Get(16126) : StringTable.Strings.Get(16118)) +
+                                     StringTable.Strings.Get(286) + (FlagTwoCheck.Checked ? StringTable.Strings.Get(16134) : StringTable.Strings.Get(842)));
+                writer.WriteLine(SlotBox9.Text);
+                writer.WriteLine(SlotBox10.Text);
+                // The lists block begins with the marker that LoadSettings splits on. Lists and
+                // items use separate separators, and the six lists are in a fixed order.
+                writer.WriteLine(StringTable.Strings.Get(16140) + string.Join(StringTable.Strings.Get(16150), itemsOne) + StringTable.Strings.Get(16164) +
+                                     string.Join(StringTable.Strings.Get(16150), itemsTwo) + StringTable.Strings.Get(16164) + string.Join(StringTable.Strings.Get(16150), GetProfileNames()) +
+                                     StringTable.Strings.Get(16164) + string.Join(StringTable.Strings.Get(16150), GetDriveNames()) + StringTable.Strings.Get(16164) +
+                                     string.Join(StringTable.Strings.Get(16150), hostNames) + StringTable.Strings.Get(16164) + string.Join(StringTable.Strings.Get(16150), portNames));
+                writer.Close();
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void LoadSettings_Click(object sender, EventArgs e)
+        {
+            OpenFileDialog dialog = new OpenFileDialog { Filter = StringTable.Strings.Get(16030), Title = StringTable.Strings.Get(16178) };
+            dialog.ShowDialog();
+            if (dialog.FileName != "")
+            {
+                // Controls stay disabled while the settings load.
+                AllEnabled(false);
+                string content = System.IO.File.ReadAllText(dialog.FileName);
+                if (!LoadSettings(content, "")) System.Windows.Forms.MessageBox.Show(StringTable.Strings.Get(16228));
+                AllEnabled(true);
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private bool LoadSettings(string settings, string lists = "")
+        {
+            try
+            {
+                if (lists == "")
+                {
+                    // Without the list marker, parts has one entry, lists stays empty and the
+                    // current combo items are kept.
+                    string[] parts = settings.Split(new string[] { StringTable.Strings.Get(16140) }, StringSplitOptions.RemoveEmptyEntries);
+                    if (parts.Length > 1)
+                    {
+                        settings = parts[0];
+                        lists = parts[1];
+                    }
+                }
+                if (lists != "")
+                {
+                    string[] listSeparator = new string[] { StringTable.Strings.Get(16164) };
+                    string[] itemSeparator = new string[] { StringTable.Strings.Get(16150) };
+                    // Exactly six lists are read by position. Fewer throws, and the load fails.
+                    string[] listParts = lists.Split(listSeparator, StringSplitOptions.RemoveEmptyEntries);
+                    OrientationCombo.Items.Clear();
+                    ItemsTwoCombo.Items.Clear();
+                    ListCombo.Items.Clear();
+                    CodePageCombo.Items.Clear();
+                    DisplayCombo.Items.Clear();
+                    IntervalCombo.Items.Clear();
+                    itemsOne = null;
+                    itemsOne = listParts[0].Split(itemSeparator, StringSplitOptions.RemoveEmptyEntries);
+                    itemsTwo = null;
+                    itemsTwo = listParts[1].Split(itemSeparator, StringSplitOptions.RemoveEmptyEntries);
+                    SetProfileNames(null);
+                    SetProfileNames(listParts[2].Split(itemSeparator, StringSplitOptions.RemoveEmptyEntries)); 
+                    SetDriveNames(null);
+                    SetDriveNames(listParts[3].Split(itemSeparator, StringSplitOptions.RemoveEmptyEntries));
+                    hostNames = null;
+                    hostNames = listParts[4].Split(itemSeparator, StringSplitOptions.RemoveEmptyEntries);
+                    portNames = null;
+                    portNames = listParts[5].Split(itemSeparator, StringSplitOptions.RemoveEmptyEntries);
+                    // Items must be added before the saved SelectedIndex values are applied below,
+                    // or those assignments throw.
+                    OrientationCombo.Items.AddRange(itemsOne);
+                    ItemsTwoCombo.Items.AddRange(itemsTwo);
+                    ListCombo.Items.AddRange(GetProfileNames());
+                    CodePageCombo.Items.AddRange(GetDriveNames());
+                    DisplayCombo.Items.AddRange(hostNames);
+                    IntervalCombo.Items.AddRange(portNames);
+                }
+                // RemoveEmptyEntries drops an empty message line, which makes lines[2] missing;
+                // the exception is caught and the load reports false.
+                string[] lineSeparator = new string[] { StringTable.Strings.Get(278) }, lines = settings.Split(lineSeparator, StringSplitOptions.RemoveEmptyEntries), values = lines[0].Split(',');
+                DeviceMode = Convert.ToInt32(values[0]);
+                // There is no break, so the last keyword contained in the model text wins.
+                for (int i = 0; i < keywords.Length; i++) if (values[1].Contains(keywords[i])) ModelCombo.SelectedIndex = i;
+                OrientationCombo.SelectedIndex = Convert.ToInt32(values[2]);
+                ItemsTwoCombo.SelectedIndex = Convert.ToInt32(values[3]);
+                ListCombo.SelectedIndex = Convert.ToInt32(values[4]);
+                CodePageCombo.SelectedIndex = Convert.ToInt32(values[5]);
+                DisplayCombo.SelectedIndex = Convert.ToInt32(values[6]);
+                IntervalCombo.SelectedIndex = Convert.ToInt32(values[7]);
+                // Only an exact match to the checked string counts as checked.
+                FlagOneCheck.Checked = (values[8] == StringTable.Strings.Get(16134)) ? true : false;
+                FlagTwoCheck.Checked = (values[9] == StringTable.Strings.Get(16134)) ? true : false;
+                // Blanking the boxes and calling the handlers resets displayText and nameText.
+                // That way the hex fields are rebuilt even when the loaded text equals the cached
+                // text.
+                SlotBox9.Text = SlotBox10.Text = "";
+                SlotBox9_TextChanged(null, null);
+                SlotBox10_TextChanged(null, null);
+                // The second line is padded to 40 so it fills the wide layout when FlagTwoCheck is
+                // set.
+                SlotBox9.Text = lines[1];SlotBox10.Text = lines[2].PadRight(40);
+                SlotBox9_TextChanged(null, null);
+                SlotBox10_TextChanged(null, null);
+            }
+            catch
+            {
+                return false;
+            }
+            return true;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private int DetectDevice()
+        {
+            SerialPortConnection port = new SerialPortConnection();
+            DeviceMode = 0;
+            try {
+                // A port entry with no space makes Substring throw, and detection returns -1.
+                string portNumber = portBox.Text.Substring(0, portBox.Text.IndexOf(' '));
+                port.OpenComPort(FirmwareHelpers.ParseDigits(portNumber), FirmwareHelpers.ParseDigits(baudRateBox.Text));
+                port.ClearInputBuffer();
+                TextBox box1 = SlotBox1, box2 = SlotBox2, box3 = SlotBox3, box4 = SlotBox4, box5 = SlotBox5, box6 = SlotBox6, box7 = SlotBox7;
+                SlotBox8.Text = box7.Text = box6.Text = box5.Text = box4.Text = box3.Text = box2.Text = box1.Text = "";
+                port.WriteWithPacing(PrinterCommandTable.ModelIdQuery, false);
+                if (port.WaitForBytes(1, 300)) SlotBox1.Text = BytesToText(port.ReadUntilIdle(0, 999), false, 0);
+                else {
+                    port.ClosePort();
+                    // Tries the first three baud entries other than the one that failed. The box
+                    // keeps the last rate tried, so a working rate stays selected.
+                    for (int originalIndex = baudRateBox.SelectedIndex, i = 0; i < 3; i++) {
+                        if (i != originalIndex) {
+                            baudRateBox.SelectedIndex = i;
+                            port.OpenComPort(FirmwareHelpers.ParseDigits(portNumber), FirmwareHelpers.ParseDigits(baudRateBox.Text));
+                            port.WriteWithPacing(PrinterCommandTable.ModelIdQuery, false);
+                            if (port.WaitForBytes(1, 300)) { SlotBox1.Text = BytesToText(port.ReadUntilIdle(0, 999), false, 0); break; } else port.ClosePort();
+                        }
+                        // Reached at i == 2 only when no rate answered, because a successful try
+                        // breaks out first.
+                        if (i == 2) return -1;
+                    }
+                }
+                port.WriteWithPacing(PrinterCommandTable.TypeIdQuery, false);
+                SlotBox2.Text = BytesToText(port.ReadUntilIdle(0, 999), false, 0);
+                if (SlotBox2.Text == "") return -1;
+                port.WriteWithPacing(PrinterCommandTable.FirmwareVersionQuery, false);byte[] reply = port.ReadUntilIdle(0, 999);
+                SlotBox3.Text = BytesToText(reply, false, 0);
+                // Further queries run only for a reply longer than one byte whose last byte is not
+                // 170. Otherwise DeviceMode stays 0.
+                if ((reply.Length > 1) && (reply[reply.Length - 1] != 170)) {
+                    port.WriteWithPacing(PrinterCommandTable.InfoQuery18, false);
+                    port.WriteWithPacing(FirmwareHelpers.HexToBytes(StringTable.Strings.Get(402)), false);
+                    SlotBox5.Text = BytesToText(port.ReadUntilIdle(0, 999), false, 0);port.WriteWithPacing(PrinterCommandTable.InfoQuery5, false);
+                    SlotBox4.Text = BytesToText(port.ReadUntilIdle(0, 999), false, 0);
+                    if (SlotBox4.Text == StringTable.Strings.Get(16254)) DeviceMode = 2;
+                    else DeviceMode = 1;
+                    // The prefix is tested only when the text is longer than two chars.
+                    if (((SlotBox4.Text.Length > 2) ? (SlotBox4.Text.Substring(0, 2) == StringTable.Strings.Get(15992)) : false) ||
+                      (FirmwareHelpers.ParseDigits(SlotBox4.Text) == 0)) {
+                        port.WriteWithPacing(PrinterCommandTable.SerialNumberQuery, false);
+                        SlotBox6.Text = BytesToText(port.ReadUntilIdle(0, 999), false, 0);
+                        int serialNumber = FirmwareHelpers.ParseDigits(SlotBox6.Text);
+                        // 0x1e14 is 7700.
+                        if (serialNumber == 0x1e14) DeviceMode = 3;
+                        else if (SlotBox4.Text.Contains(StringTable.Strings.Get(42))) {
+                            DeviceMode = 1;
+                            // Assigning and restoring the text raises TextChanged twice; the box
+                            // ends unchanged.
+                            string previousText = SlotBox5.Text;
+                            SlotBox5.Text = StringTable.Strings.Get(42);
+                            SlotBox5.Text = previousText;
+                        }
+                        else if (SlotBox4.Text.Contains(StringTable.Strings.Get(56))) {
+                            DeviceMode = 5;
+                            string previousText = SlotBox5.Text;
+                            SlotBox5.Text = StringTable.Strings.Get(56);
+                            SlotBox5.Text = previousText;
+                        }
+                        else if (ModelCombo.SelectedItem.ToString() == StringTable.Strings.Get(102)) {
+                            // Serial numbers not listed keep the mode set from the info reply.
+                            switch (serialNumber) {
+                                case 117000:
+                                case 118000:
+                                case 123000:
+                                case 127100:
+                                case 141000:
+                                case 627000:
+                                case 657300: { DeviceMode = 4; break; }
+                            }
+                        }
+                    }
+                }
+            } catch { return -1; } finally { port.ClosePort(); }
+            // The result is 0 to 5, or -1 on any failure. The finally block closes the port on
+            // every path.
+            return DeviceMode;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void ListCombo_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            if (CodePageCombo.Text == StringTable.Strings.Get(264) && CodePageCombo.SelectedIndex > -1) {
+                try
+                {
+                    codePage = FirmwareHelpers.GetCodePageNumber(ListCombo.Text);
+                    if (codePage == 0) codePage = FirmwareHelpers.ParseDigits(ListCombo.Text);
+                    if (codePage == 0) codePage = 437;
+                    // This model, once detected, always uses 437.
+                    if (ModelCombo.SelectedItem.ToString() == StringTable.Strings.Get(0) && DeviceMode > 0) codePage = 437;
+                    // Called only to check that the code page is supported; if not, the catch
+                    // falls back to 437.
+                    Encoding encoding = Encoding.GetEncoding(codePage);
+                }
+                catch { codePage = 437; }
+                debugBox.Text = codePage.ToString();
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void CodePageCombo_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            if (CodePageCombo.SelectedIndex > -1)
+            {
+                try
+                {
+                    // Name lookup is tried first in ListCombo_SelectedIndexChanged but last here,
+                    // after the digits.
+                    if (CodePageCombo.Text.ToLower().Contains(StringTable.Strings.Get(16268))) codePage = 932;
+                    else codePage = FirmwareHelpers.ParseDigits(CodePageCombo.Text);
+                    if (codePage == 0) codePage = FirmwareHelpers.ParseDigits(ListCombo.Text);
+                    if (codePage == 0) codePage = FirmwareHelpers.GetCodePageNumber(ListCombo.Text);
+                    if (codePage == 0) codePage = 437;
+                    Encoding encoding = Encoding.GetEncoding(codePage);
+                }
+                catch { codePage = 437; }
+                debugBox.Text = codePage.ToString();
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void HexFieldA_TextChanged(object sender, EventArgs e)
+        {
+            if (HexFieldsA[0].Text == StringTable.Strings.Get(16288)) SetTestMode(!GetTestMode());
+            int index = 0;
+            // If sender is not in the array, index ends at Length and the focus jump is skipped.
+            for (index = 0; index < HexFieldsA.Length; index++) {
+                if (sender.Equals(HexFieldsA[index])) {
+                    SplitHexInput(HexFieldsA, index);
+                    break;
+                }
+            }
+            // While nested events from a split are still pending, each one only lowers the count.
+            // The last one moves focus DriveIndex fields on, puts the caret at the end, and
+            // rebuilds the message text once that field is full.
+            if (ProfileIndex != 0) ProfileIndex--;
+            else if (index + DriveIndex < HexFieldsA.Length) { if (HexFieldsA[index + DriveIndex].Text.Length == FillMode) { SlotBox9.Text = ReadEncodedFields(HexFieldsA, false); }; HexFieldsA[index + DriveIndex].Focus(); HexFieldsA[index + DriveIndex].Select(HexFieldsA[index + DriveIndex].Text.Length, 0); DriveIndex = 0; }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void HexFieldB_TextChanged(object sender, EventArgs e)
+        {
+            int index = 0;
+            for (index = 0; index < HexFieldsB.Length; index++) {
+                if (sender.Equals(HexFieldsB[index])) {
+                    SplitHexInput(HexFieldsB, index);
+                    break;
+                }
+            }
+            if (ProfileIndex != 0) ProfileIndex--;
+            else if (index + DriveIndex < HexFieldsB.Length) { if (HexFieldsB[index + DriveIndex].Text.Length == FillMode) { SlotBox10.Text = ReadEncodedFields(HexFieldsB, FlagTwoCheck.Checked); }; HexFieldsB[index + DriveIndex].Focus(); HexFieldsB[index + DriveIndex].Select(HexFieldsB[index + DriveIndex].Text.Length, 0); DriveIndex = 0; }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void SlotBox9_TextChanged(object sender, EventArgs e)
+        {
+            // displayText caches the last encoded text so repeated events do nothing. FillMode 2
+            // uses the single-byte code page; otherwise UTF-16 is used, little-endian when
+            // showHints is set.
+            if (displayText != SlotBox9.Text) { displayText = SlotBox9.Text;Encoding encoding = (FillMode == 2) ? Encoding.GetEncoding(codePage) : showHints ? Encoding.Unicode : Encoding.BigEndianUnicode;
+                // The whole hex string goes into the first field, and SplitHexInput spreads it
+                // across the rest. For example, 20 chars in code page 437 give 40 hex chars, or 20
+                // fields of 2.
+                string hex = BitConverter.ToString(encoding.GetBytes(SlotBox9.Text.PadRight(20))).Replace(StringTable.Strings.Get(292), ""); HexFieldsA[0].Text = hex; }
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void SlotBox10_TextChanged(object sender, EventArgs e)
+        {
+            if (nameText != SlotBox10.Text) { nameText = SlotBox10.Text; int length = (FlagTwoCheck.Checked) ? 40 : 20;
+                Encoding encoding = (FillMode == 2) ? Encoding.GetEncoding(codePage) : showHints ? Encoding.Unicode : Encoding.BigEndianUnicode;
+                // Unlike the first line, this text is cut to 20 or 40 chars, so no hex is dropped
+                // at the last field.
+                HexFieldsB[0].Text = BitConverter.ToString(encoding.GetBytes(SlotBox10.Text.PadRight(length).Substring(0,length))).Replace(StringTable.Strings.Get(292), "");
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void FlagTwoCheck_CheckedChanged(object sender, EventArgs e)
+        {for (int i = 20; i < HexFieldsB.Length; i++) HexFieldsB[i].Visible = FlagTwoCheck.Checked;}
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void HexField_MouseClick(object sender, MouseEventArgs e) {((TextBox)sender).SelectAll();}
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void SplitHexInput(TextBox[] fields, int index)
+        {
+            if (fields[index].Text.Length > FillMode) {
+                if (ProfileIndex == 0) {
+                    // ProfileIndex counts the nested TextChanged events this split is about to
+                    // raise, so the handlers skip moving focus until the cascade ends. For
+                    // example, pasting 6 hex chars with FillMode 2 gives 6/2*2-2 = 4 events and
+                    // DriveIndex 2, so focus lands two fields ahead.
+                    ProfileIndex = fields[index].Text.Length / FillMode * 2 - (fields[index].Text.Length % FillMode == 0 ? 2 : 0);
+                    // Capped so a long paste cannot leave the counter expecting more events than
+                    // the fields can raise.
+                    ProfileIndex = ProfileIndex > fields.Length * 2 - 1 ? fields.Length * 2 - 1 : ProfileIndex;
+                    DriveIndex = ProfileIndex / 2; }
+                bool allHex = true;
+                // Only the first FillMode chars are checked. A non-hex unit is replaced by a fixed
+                // string rather than rejected.
+                for (int i = 0; i < FillMode; i++) { if (!Uri.IsHexDigit(fields[index].Text[i])) allHex = false; }
+
+                if (FillMode == 4) {
+                    string input = fields[index].Text;
+                    // With showHints the text came from little-endian UTF-16, so the two bytes are
+                    // swapped for display. For example, "41004200" becomes "0041".
+                    if (allHex) fields[index].Text = (input.Length >= 8 && showHints) ? input.Substring(2, 2) + input.Substring(0, 2) : input.Substring(0, 4);
+                    else fields[index].Text = StringTable.Strings.Get(390);
+                    if (index + 1 < fields.Length) {
+                        // The remainder is byte-swapped only when exactly one more unit follows.
+                        // Longer remainders pass through unchanged and are split again in the next
+                        // field.
+                        string rest = (input.Length == 8 && showHints) ? input.Substring(6, 2) + input.Substring(4, 2) : input.Substring(4, input.Length - 4);
+                        // If the next field already holds the remainder, assigning it raises no
+                        // TextChanged, so the count is lowered by hand to keep it balanced.
+                        if (fields[index + 1].Text == rest) ProfileIndex--; else fields[index + 1].Text = rest;
+                    }
+                    else { ProfileIndex = 0; DriveIndex = 0; }
+                }
+                else if (FillMode == 2) {
+                    string input = fields[index].Text;
+                    fields[index].Text = (allHex) ? input.Substring(0, 2) : StringTable.Strings.Get(270);
+                    if (index + 1 < fields.Length) {
+                        string rest = input.Substring(2, input.Length - 2);
+                        if (fields[index + 1].Text == rest) ProfileIndex--; else fields[index + 1].Text = rest;
+                    }
+                    else { ProfileIndex = 0; DriveIndex = 0; }
+                }
+            }
+        }
+    }
+}
