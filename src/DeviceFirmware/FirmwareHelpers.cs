@@ -753,7 +753,7 @@ namespace DeviceFirmware
 
                 _PCmd.WriteWithPacing(arrRead, false);
 
-                _PCmd.vyapentckX(ref bComp, 1, 500);
+                _PCmd.ReadWithTimeout(ref bComp, 1, 500);
 
                 // A reply of 0x55 means the module is already answering at 19200, so the reset is
                 // skipped.
@@ -801,7 +801,7 @@ namespace DeviceFirmware
 
                         _PCmd.WaitForBytes(1, 5000);
 
-                        _PCmd.vyapentckX(ref bComp, 1, 500);
+                        _PCmd.ReadWithTimeout(ref bComp, 1, 500);
                     }
                     else if (bComp[0] == 0xAA)
                     {

@@ -68,7 +68,7 @@ namespace VFD_Setup
 
             if (System.IO.Directory.Exists(Application.StartupPath + Strings.MwmSNmDeu1(16406))) 
             {
-                string model = aULsKkBujo.SelectedItem.ToString();
+                string model = ModelCombo.SelectedItem.ToString();
                 if (System.IO.Directory.Exists(Application.StartupPath + Strings.MwmSNmDeu1(16428) + model))
                     dialog.InitialDirectory = Application.StartupPath + Strings.MwmSNmDeu1(16428) + model;
                 else
@@ -101,7 +101,7 @@ namespace VFD_Setup
                         stream.Read(image, 0, (int)stream.Length);
                         stream.Close();
 
-                        string model = aULsKkBujo.SelectedItem.ToString();
+                        string model = ModelCombo.SelectedItem.ToString();
                         bool success = true;
                         byte[] versionDigits = new byte[10];
                         int versionCheck = 0;
@@ -141,9 +141,9 @@ namespace VFD_Setup
                             if (success && versionCheck == 0)
                             {
                                 Thread.Sleep(4500);
-                                // The payload is sent only when H945yUkCF does not return -1,
+                                // The payload is sent only when DetectDevice does not return -1,
                                 // DeviceMode is 0 and SlotBox1 matches neither of the two strings.
-                                if (H945yUkCF() != -1 && DeviceMode == 0 && SlotBox1.Text != Strings.MwmSNmDeu1(16608) && SlotBox1.Text != Strings.MwmSNmDeu1(16628))
+                                if (DetectDevice() != -1 && DeviceMode == 0 && SlotBox1.Text != Strings.MwmSNmDeu1(16608) && SlotBox1.Text != Strings.MwmSNmDeu1(16628))
                                 {
                                     string payload = Strings.MwmSNmDeu1(16648) + model + Strings.MwmSNmDeu1(16712);
                                     SendPayload(payload);
@@ -188,7 +188,7 @@ namespace VFD_Setup
                             if (success && versionCheck == 0)
                             {
                                 Thread.Sleep(4500);
-                                if (H945yUkCF() != -1 && DeviceMode == 0 && SlotBox1.Text != Strings.MwmSNmDeu1(16608) && SlotBox1.Text != Strings.MwmSNmDeu1(16628))
+                                if (DetectDevice() != -1 && DeviceMode == 0 && SlotBox1.Text != Strings.MwmSNmDeu1(16608) && SlotBox1.Text != Strings.MwmSNmDeu1(16628))
                                 {
                                     string payload = Strings.MwmSNmDeu1(16760) + model + Strings.MwmSNmDeu1(16712);
                                     SendPayload(payload);

@@ -150,12 +150,12 @@ namespace VFD_Setup
         // ------------------------------
         private bool SendPayload(string Send)
         {
-            // ESC[i] goes before field i. Fields 2 and 3 use LabauCommand3 and LabauCommand2, in
+            // ESC[i] goes before field i. Fields 2 and 3 use DordelinCommand3 and DordelinCommand2, in
             // that order.
             byte[][] ESC = new byte[5][]
             {
-                PrinterCommandTable.LabauCommand0, PrinterCommandTable.LabauCommand1,
-                PrinterCommandTable.LabauCommand3, PrinterCommandTable.LabauCommand2, PrinterCommandTable.LabauCommand5
+                PrinterCommandTable.DordelinCommand0, PrinterCommandTable.DordelinCommand1,
+                PrinterCommandTable.DordelinCommand3, PrinterCommandTable.DordelinCommand2, PrinterCommandTable.DordelinCommand5
             };
 
             SerialPortConnection client = new SerialPortConnection();
@@ -244,7 +244,7 @@ namespace VFD_Setup
                 for (int i = 0; i < keywords.Length; i++)
                 {
                     if (selectedDevice.Contains(keywords[i]))
-                        aULsKkBujo.SelectedIndex = i;
+                        ModelCombo.SelectedIndex = i;
                 }
             }
         }
