@@ -14,6 +14,140 @@ namespace VFD_Setup
 {
     public partial class Form1 : Form
     {
+        // Code page of the message lines; the combos on the settings page change it.
+        private int codePage = 437;
+        // Step of the running upload, shown after the status text.
+        private string currentStatus = "";
+        // What DetectDevice found: 0 to 5, or -1 when nothing answered.
+        private int DeviceMode;
+        // Nested TextChanged events a hex split still has to raise, and the fields focus moves on.
+        private int ProfileIndex;
+        private int DriveIndex;
+        // Hex digits per field: 2 for a single-byte code page, 4 for UTF-16.
+        private int FillMode = 2;
+        private bool showHints = false;
+        // One model id per ModelCombo item, in the same order.
+        private string[] keywords;
+        // The items of OrientationCombo, ItemsTwoCombo, DisplayCombo and IntervalCombo.
+        private string[] itemsOne;
+        private string[] itemsTwo;
+        private string[] hostNames;
+        private string[] portNames;
+        // The message line texts last turned into hex.
+        private string displayText;
+        private string nameText;
+        private string[] profileNames;
+        private string[] driveNames;
+        private bool testMode;
+
+        public Form1()
+        {
+            InitializeComponent();
+            keywords = new string[] { StringTable.Strings.Get(0), StringTable.Strings.Get(42), StringTable.Strings.Get(56), StringTable.Strings.Get(70),
+                                      StringTable.Strings.Get(86), StringTable.Strings.Get(102), StringTable.Strings.Get(1052) };
+            ModelCombo.Items.AddRange(keywords);
+            ModelCombo.SelectedIndex = 0;
+            baudRateBox.SelectedIndex = 0;
+            itemsOne = new string[] { "Normal", "Rotated" };
+            itemsTwo = new string[] { "One line", "Two lines" };
+            hostNames = new string[] { "25%", "50%", "75%", "100%" };
+            portNames = new string[] { "Off", "1 s", "2 s", "5 s" };
+            SetProfileNames(new string[] { "PC437", "PC850", "PC858", "PC866", "WPC1252" });
+            SetDriveNames(new string[] { "437", "850", "1252", StringTable.Strings.Get(264), StringTable.Strings.Get(16268) });
+            OrientationCombo.Items.AddRange(itemsOne);
+            ItemsTwoCombo.Items.AddRange(itemsTwo);
+            ListCombo.Items.AddRange(GetProfileNames());
+            CodePageCombo.Items.AddRange(GetDriveNames());
+            DisplayCombo.Items.AddRange(hostNames);
+            IntervalCombo.Items.AddRange(portNames);
+            OrientationCombo.SelectedIndex = ItemsTwoCombo.SelectedIndex = ListCombo.SelectedIndex = CodePageCombo.SelectedIndex = DisplayCombo.SelectedIndex = IntervalCombo.SelectedIndex = 0;
+            // Each entry is the port name, then the device's codes; the port name is shown apart.
+            string marker = StringTable.Strings.Get(25414);
+            foreach (string entry in VfdSetup.UsbRegistry.UsbDeviceRegistry.FindMatchingDeviceKey().Split(new string[] { StringTable.Strings.Get(286) }, StringSplitOptions.RemoveEmptyEntries))
+                portBox.Items.Add(entry.Substring(0, entry.IndexOf(marker)) + " " + entry.Substring(entry.IndexOf(marker) + marker.Length));
+            if (portBox.Items.Count > 0) portBox.SelectedIndex = 0;
+        }
+
+        private string[] GetProfileNames() { return profileNames; }
+
+        private void SetProfileNames(string[] names) { profileNames = names; }
+
+        private string[] GetDriveNames() { return driveNames; }
+
+        private void SetDriveNames(string[] names) { driveNames = names; }
+
+        private bool GetTestMode() { return testMode; }
+
+        private void SetTestMode(bool enabled)
+        {
+            testMode = enabled;
+            debugRunButton.Visible = enabled;
+        }
+
+        // Enables or disables the inputs while a job runs; the baud rate stays tied to the tab.
+        private void AllEnabled(bool enabled)
+        {
+            foreach (Control control in new Control[] { mainTabs, portBox, ModelCombo, resetButton2, applyButton, scanButton, finishButton, ReadButton, tabButton6 })
+                control.Enabled = enabled;
+            baudRateBox.Enabled = enabled && mainTabs.SelectedIndex > 2;
+        }
+
+        // A reply as text, from index start on; zero bytes are dropped unless keepZeros is set.
+        private string BytesToText(byte[] reply, bool keepZeros, int start)
+        {
+            string text = Encoding.ASCII.GetString(reply, start, reply.Length - start);
+            return keepZeros ? text : text.Replace("\0", "");
+        }
+
+        private int SelectedPortNumber()
+        {
+            return FirmwareHelpers.ParseDigits(portBox.Text.Substring(0, portBox.Text.IndexOf(' ')));
+        }
+
+        // Sends spaced hex to the display; mode 1 returns its reply. Any failure gives no bytes.
+        private byte[] RunCommand(string hex, int mode)
+        {
+            SerialPortConnection port = new SerialPortConnection();
+            try
+            {
+                if (!port.OpenComPort(SelectedPortNumber(), FirmwareHelpers.ParseDigits(baudRateBox.Text))) return new byte[0];
+                port.ClearInputBuffer();
+                port.WriteWithPacing(FirmwareHelpers.HexToBytes(hex.Replace(" ", "")), false);
+                return (mode == 1) ? port.ReadUntilIdle(0, 999) : new byte[0];
+            }
+            catch { return new byte[0]; }
+            finally { port.ClosePort(); }
+        }
+
+        private void OnButtonClick(object sender, EventArgs e)
+        {
+            ((Button)sender).PerformClick();
+        }
+
+        private void DetectButton_Click(object sender, EventArgs e)
+        {
+            DetectDevice();
+        }
+
+        // The three flash routines, over the port and baud rate chosen on the form.
+        private bool UploadPages(byte[] image)
+        {
+            int progress = 0;
+            return FirmwareHelpers.ProgramFirmwareSmall(image, new SerialPortConnection(), SelectedPortNumber(), FirmwareHelpers.ParseDigits(baudRateBox.Text), ref progress);
+        }
+
+        private bool UploadSectors(byte[] image)
+        {
+            int progress = 0;
+            return FirmwareHelpers.ProgramFirmwareLarge(image, new SerialPortConnection(), SelectedPortNumber(), FirmwareHelpers.ParseDigits(baudRateBox.Text), ref progress);
+        }
+
+        private bool k8VmeaGFB(byte[] image)
+        {
+            int progress = 0;
+            return FirmwareHelpers.ProgramFirmwareBootloader(image, new SerialPortConnection(), SelectedPortNumber(), FirmwareHelpers.ParseDigits(baudRateBox.Text), ref progress);
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void SelectModelFromText(object sender, EventArgs e)
         {
