@@ -80,6 +80,9 @@ namespace VfdSetup.Tests
             {
                 form = new Form1();
                 form.Show();
+                // Under Xvfb, Mono repaints a filling progress bar ever more slowly (some 15 ms a
+                // step past a few thousand steps), which would stretch each upload to minutes.
+                form.installProgress.Visible = false;
                 form.portBox.SelectedItem = form.portBox.Items.Cast<string>().First(p => p.StartsWith("COM" + Port + " "));
             });
             return form;
