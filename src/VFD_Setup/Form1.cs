@@ -271,7 +271,7 @@ namespace VFD_Setup
                 }
                 // RemoveEmptyEntries drops an empty message line, which makes lines[2] missing;
                 // the exception is caught and the load reports false.
-                string[] lineSeparator = new string[] { StringTable.Strings.Get(278) }, lines = settings.Split(lineSeparator, StringSplitOptions.RemoveEmptyEntries), values = lines[0].Split(',');
+                string[] lineSeparator = new string[] { StringTable.Strings.Get(278) }, lines = settings.Split(lineSeparator, StringSplitOptions.RemoveEmptyEntries), values = lines[0].Split(new string[] { StringTable.Strings.Get(286) }, StringSplitOptions.None);
                 DeviceMode = Convert.ToInt32(values[0]);
                 // There is no break, so the last keyword contained in the model text wins.
                 for (int i = 0; i < keywords.Length; i++) if (values[1].Contains(keywords[i])) ModelCombo.SelectedIndex = i;
