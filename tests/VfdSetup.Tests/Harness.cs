@@ -128,6 +128,8 @@ namespace VfdSetup.Tests
         {
             work.CompleteAdding();
             display.Kill();
+            display.WaitForExit();
+            Directory.Delete(Folder, true);
         }
     }
 }
