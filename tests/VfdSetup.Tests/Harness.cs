@@ -17,7 +17,7 @@ namespace VfdSetup.Tests
     [CollectionDefinition("display")]
     public class DisplayCollection : ICollectionFixture<Harness> { }
 
-    // Starts the display stand-in for the run, in a folder of its own where its port link lies,
+    // Starts the display stand-in for the run, in a folder of its own where its port link and registry lie,
     // and runs every window on one thread, where a timer answers Yes to each dialog it shows.
     public sealed class Harness : IDisposable
     {
@@ -31,6 +31,8 @@ namespace VfdSetup.Tests
         {
             Directory.CreateDirectory(Folder);
             Environment.CurrentDirectory = Folder;
+            // The display's registry entries, and the tests', live in the run's folder and end with it.
+            Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(Folder, "registry"));
             display = Process.Start(new ProcessStartInfo("mono", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Display.exe") + " " + Port)
                 { WorkingDirectory = Folder, UseShellExecute = false, RedirectStandardOutput = true });
             display.StandardOutput.ReadLine();
