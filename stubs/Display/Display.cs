@@ -153,7 +153,8 @@ namespace DisplayStandIn
             On(new byte[] { 0x1C, 0xCC }, 2, c => { Receive(Mode.Flash, "flash", 256, 8192); pty.Write(Ack); });
             // Firmware words: 1C 3E 03 restarts the display, which greets with BB at 115200.
             On(new byte[] { 0x1C, 0x3E, 0x03 }, 3, c => pty.Write(Ack, 0xBB));
-            On(new byte[] { 0x1B, 0xEA }.Concat(unlock).ToArray(), 12, c => { download = true; reversed = true; });
+            // With download=no in the identity the display does not heed it and stays out of download mode.
+            On(new byte[] { 0x1B, 0xEA }.Concat(unlock).ToArray(), 12, c => { download = Identity()["download"] != "no"; reversed = true; });
             On(new byte[] { 0x1B, 0xEF }.Concat(unlock).ToArray(), 12, c => reversed = false);
             On(new byte[] { 0x00, 0x09, 0x06 }, 3, c => pty.Write(Ack, Ack));
             On(new byte[] { 0x01, 0x0A, 0x07 }, 3, c => { Receive(Mode.Words, reversed ? "words" : "loader", 4, -1); pty.Write(Ack); });
@@ -336,14 +337,20 @@ namespace DisplayStandIn
             }
         }
 
-        private void Identify(string key)
+        private Dictionary<string, string> Identity()
         {
             Dictionary<string, string> identity = new Dictionary<string, string> {
                 { "baud", "9600" }, { "modelid", "VFD2029" }, { "type", "20x2" }, { "firmware", "V1.05" },
-                { "serial", "12345" }, { "info", "V2" }, { "model", "Display " + Strings.Get(42) } };
+                { "serial", "12345" }, { "info", "V2" }, { "model", "Display " + Strings.Get(42) }, { "download", "yes" } };
             if (File.Exists("display-identity.txt"))
                 foreach (string line in File.ReadAllLines("display-identity.txt").Where(l => l.Contains('=')))
                     identity[line.Substring(0, line.IndexOf('='))] = line.Substring(line.IndexOf('=') + 1);
+            return identity;
+        }
+
+        private void Identify(string key)
+        {
+            Dictionary<string, string> identity = Identity();
             // At any other rate the display hears only noise.
             if (pty.BaudRate != int.Parse(identity["baud"]))
                 return;
