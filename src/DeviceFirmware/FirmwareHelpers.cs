@@ -561,8 +561,10 @@ namespace DeviceFirmware
                     progress = -1;
 
                     // Short-circuits, so the command-0 frame is only sent while every earlier step
-                    // has succeeded.
+                    // has succeeded, and no page is sent after a failed step.
                     ifsccess = ifsccess && _PCmd.VerifyAcknowledgement(add17900, 0xaa, 5);
+                    if (ifsccess == false)
+                        return false;
 
                     // Frame layout: 3 header bytes, a 24-bit big-endian address, then 256 data
                     // bytes (3 + 3 + 256 = 262).
@@ -663,7 +665,9 @@ namespace DeviceFirmware
 
                     progress = -1;
 
-                    ifsccess = _PCmd.VerifyAcknowledgement(add17900, 0xaa, 1);
+                    ifsccess = ifsccess && _PCmd.VerifyAcknowledgement(add17900, 0xaa, 1);
+                    if (ifsccess == false)
+                        return false;
 
                     byte[] ArrayToSend = new byte[262];
                     ArrayToSend[0] = 0x1;

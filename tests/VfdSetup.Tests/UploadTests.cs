@@ -53,11 +53,13 @@ namespace VfdSetup.Tests
             // The question and the result.
             Assert.Equal(2, Update(form, 56, 0));
             Assert.Equal(image.Skip(0x1000), harness.Received("pages", 0x1000, 0x10000));
-            harness.Run(() =>
-            {
-                Assert.Equal("VFD2029", form.SlotBox1.Text);
-                form.Dispose();
-            });
+            harness.Run(() => Assert.Equal("VFD2029", form.SlotBox1.Text));
+            // A display that stays out of download mode gets no pages.
+            harness.Identity("download=no");
+            File.Delete(Path.Combine(harness.Folder, "display-pages.bin"));
+            Assert.Equal(2, Update(form, 56, 0));
+            Assert.False(File.Exists(Path.Combine(harness.Folder, "display-pages.bin")));
+            harness.Run(form.Dispose);
         }
 
         [Fact]
