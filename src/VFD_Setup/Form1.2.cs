@@ -43,10 +43,10 @@ namespace VFD_Setup
                     if (!Uri.IsHexDigit(fields[fieldIndex].Text[charIndex]))
                         isHex = false;
 
-                // PadRight only widens a field to FillMode characters and never shortens it. A
-                // field with any non-hex character is replaced by a fixed string.
+                // PadLeft only widens a field to FillMode characters, with leading zeros, and never
+                // shortens it. A field with any non-hex character is replaced by a fixed string.
                 if (isHex)
-                    fields[fieldIndex].Text = fields[fieldIndex].Text.PadRight(FillMode);
+                    fields[fieldIndex].Text = fields[fieldIndex].Text.PadLeft(FillMode, '0');
                 else
                     fields[fieldIndex].Text = FillMode == 2 ? Strings.MwmSNmDeu1(270) : Strings.MwmSNmDeu1(390);
 
@@ -312,7 +312,7 @@ namespace VFD_Setup
                         if (connection.ReadBytes(1, 1000)[0] != 0xAA)
                         {
                             failed = true;
-                            break;
+                            return;
                         }
 
                         installProgress.Value += 1;

@@ -71,10 +71,10 @@ namespace VFD_Setup
             else
             {
                 int CP = FirmwareHelpers.ParseDigits(codePageTextBox.Text);
-                // Any number GetEncoding rejects falls back to code page 437.
+                // No number, or any number GetEncoding rejects, falls back to code page 437.
                 try
                 {
-                    if (codePage == 0) codePage = 437;
+                    if (CP == 0) CP = 437;
                     Encoding MyEncoding = Encoding.GetEncoding(CP);
                 }
                 catch
@@ -119,7 +119,7 @@ namespace VFD_Setup
         private void SendSlots(object sender, EventArgs e)
         {
             // Tx and cb pair by index. Entries 0 and 1 are handled apart and send only their last
-            // four characters; entries 2 to 4 go through the loop.
+            // four characters, or all of a shorter text; entries 2 to 4 go through the loop.
             TextBox[] Tx = { SlotBox1, SlotBox2, SlotBox3, SlotBox5, SlotBox8 };
             CheckBox[] cb = { slot1Enabled, phcLJonoVC, registerCheck, desktopIconCheck, autoStartCheck };
 
@@ -129,9 +129,9 @@ namespace VFD_Setup
 
             string Send = "";
             Send += (slot1Enabled.Checked ?
-                SlotBox1.Text.Substring(SlotBox1.Text.Length - 4) : "") + ",";
+                SlotBox1.Text.Substring(Math.Max(0, SlotBox1.Text.Length - 4)) : "") + ",";
             Send += (phcLJonoVC.Checked ?
-                SlotBox2.Text.Substring(SlotBox2.Text.Length - 4) : "") + ",";
+                SlotBox2.Text.Substring(Math.Max(0, SlotBox2.Text.Length - 4)) : "") + ",";
 
             // Every field ends with a comma, so the payload always holds five fields, with
             // unchecked ones empty, e.g. ",,ABC,,,".

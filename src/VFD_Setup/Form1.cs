@@ -269,9 +269,8 @@ namespace VFD_Setup
                     DisplayCombo.Items.AddRange(hostNames);
                     IntervalCombo.Items.AddRange(portNames);
                 }
-                // RemoveEmptyEntries drops an empty message line, which makes lines[2] missing;
-                // the exception is caught and the load reports false.
-                string[] lineSeparator = new string[] { StringTable.Strings.Get(278) }, lines = settings.Split(lineSeparator, StringSplitOptions.RemoveEmptyEntries), values = lines[0].Split(new string[] { StringTable.Strings.Get(286) }, StringSplitOptions.None);
+                // None keeps an empty message line, so each line stays at its index.
+                string[] lineSeparator = new string[] { StringTable.Strings.Get(278) }, lines = settings.Split(lineSeparator, StringSplitOptions.None), values = lines[0].Split(new string[] { StringTable.Strings.Get(286) }, StringSplitOptions.None);
                 DeviceMode = Convert.ToInt32(values[0]);
                 // There is no break, so the last keyword contained in the model text wins.
                 for (int i = 0; i < keywords.Length; i++) if (values[1].Contains(keywords[i])) ModelCombo.SelectedIndex = i;
@@ -282,7 +281,7 @@ namespace VFD_Setup
                 DisplayCombo.SelectedIndex = Convert.ToInt32(values[6]);
                 IntervalCombo.SelectedIndex = Convert.ToInt32(values[7]);
                 // Only an exact match to the checked string counts as checked.
-                FlagOneCheck.Checked = (values[8] == StringTable.Strings.Get(16134)) ? true : false;
+                FlagOneCheck.Checked = (values[8] == StringTable.Strings.Get(16126)) ? true : false;
                 FlagTwoCheck.Checked = (values[9] == StringTable.Strings.Get(16134)) ? true : false;
                 // Blanking the boxes and calling the handlers resets displayText and nameText.
                 // That way the hex fields are rebuilt even when the loaded text equals the cached

@@ -27,6 +27,11 @@ namespace VfdSetup.Tests
                 Harness.Call(form, "HandleSendKeyDown", form.SlotBox1, new KeyEventArgs(Keys.Enter));
                 Assert.Equal(dialogs + 1, harness.Dialogs);
                 Assert.True(form.mainTabs.Enabled);
+                // A text shorter than four characters is sent whole.
+                form.SlotBox1.Text = "VF";
+                Harness.Call(form, "HandleSendKeyDown", form.SlotBox1, new KeyEventArgs(Keys.Enter));
+                Assert.Equal(dialogs + 2, harness.Dialogs);
+                Assert.True(form.mainTabs.Enabled);
                 form.Dispose();
             });
         }
@@ -70,6 +75,10 @@ namespace VfdSetup.Tests
                 form.compressCheck.Checked = true;
                 form.codePageTextBox.Text = "99999";
                 form.detailBox.Text = "\u00e9";
+                form.clearLogButton.PerformClick();
+                form.w9ELBmAwly.PerformClick();
+                Assert.StartsWith("Inserted Bytes: 82\r\n", form.logTextBox.Text);
+                form.codePageTextBox.Text = "";
                 form.clearLogButton.PerformClick();
                 form.w9ELBmAwly.PerformClick();
                 Assert.StartsWith("Inserted Bytes: 82\r\n", form.logTextBox.Text);

@@ -28,6 +28,10 @@ namespace VfdSetup.Tests
                 Assert.Equal("82", form.HexFieldsA[0].Text);
                 TextBox[] fields = Fields(new[] { "82", "74", "82", "41" }.Concat(Enumerable.Repeat("20", 16)).ToArray());
                 Assert.Equal("\u00e9t\u00e9A".PadRight(20), Harness.Call(form, "ReadEncodedFields", fields, false));
+                // A short field is filled with zeros in front.
+                fields = Fields("41", "5");
+                Assert.StartsWith("A", (string)Harness.Call(form, "ReadEncodedFields", fields, false));
+                Assert.Equal("05", fields[1].Text);
                 form.Dispose();
             });
         }

@@ -35,7 +35,7 @@ namespace VfdSetup.Tests
             Form1 form = harness.Open();
             harness.Run(() =>
             {
-                string settings = Values("3", "x" + Strings.Get(56), "1", "0", "2", "1", "1", "3", Strings.Get(16134), "no") + Line + "Line one" + Line + "Mine two" +
+                string settings = Values("3", "x" + Strings.Get(56), "1", "0", "2", "1", "1", "3", Strings.Get(16126), "no") + Line + "Line one" + Line + "Mine two" +
                     Lists(new[] { "Up", "Down" }, new[] { "A", "B" }, new[] { "PC437", "PC850", "PC852" }, new[] { "437", "850" }, new[] { "Dim", "Bright" }, new[] { "1 s", "2 s", "3 s", "4 s" });
                 Assert.True((bool)Harness.Call(form, "LoadSettings", settings, ""));
                 Assert.Equal(3, Harness.Field<int>(form, "DeviceMode"));
@@ -60,8 +60,9 @@ namespace VfdSetup.Tests
                 Assert.True((bool)Harness.Call(form, "LoadSettings", Values("0", "x", "1", "1", "1", "1", "1", "1", "no", "no") + Line + "a" + Line + "b", ""));
                 Assert.Equal(new object[] { "Normal", "Rotated" }, form.OrientationCombo.Items.Cast<object>());
                 Assert.Equal("Rotated", form.OrientationCombo.SelectedItem);
-                // An empty message line drops out of the split, so the second line is missing.
-                Assert.False((bool)Harness.Call(form, "LoadSettings", Values("0", "x", "1", "1", "1", "1", "1", "1", "no", "no") + Line + "a" + Line, ""));
+                // An empty message line is loaded as empty.
+                Assert.True((bool)Harness.Call(form, "LoadSettings", Values("0", "x", "1", "1", "1", "1", "1", "1", "no", "no") + Line + Line + "b", ""));
+                Assert.Equal("62", form.HexFieldsB[0].Text);
                 Assert.False((bool)Harness.Call(form, "LoadSettings", Values("0", "x", "0", "0", "0", "0", "0", "0", "no", "no") + Line + "a" + Line + "b" + Lists(new[] { "Up" }, new[] { "A" }), ""));
                 form.Dispose();
             });
