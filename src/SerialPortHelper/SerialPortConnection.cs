@@ -51,7 +51,7 @@ internal	class SerialPortConnection
 		{
 			// The saved PortName is used only when it is set, portNumber is 0 and baudRate is
 			// nonzero. Otherwise "COM" plus portNumber is opened.
-			if ((PortName == "") || (portNumber != 0) || (baudRate == 0))
+			if (string.IsNullOrEmpty(PortName) || (portNumber != 0) || (baudRate == 0))
 				return OpenPort("COM" + portNumber, baudRate);  //连接对应串口
 			else
 				return OpenPort(PortName, baudRate);//连接之前连接过的串口
@@ -62,6 +62,7 @@ internal	class SerialPortConnection
 		{
 			try
 			{
+				ClosePort();
 				Port = new SerialPort(portName, baudRate);
 				Port.Open();
 				Port.WriteTimeout = 1000;
@@ -152,8 +153,8 @@ internal	class SerialPortConnection
         //读取指定数目的数据
 		public int ReadInto(ref byte[] buffer, int count, int timeout = 500)
 		{
-			Port.Read(buffer, 0, count);
-			return count;
+			Port.ReadTimeout = timeout;
+			return Port.Read(buffer, 0, count);
 		}
 
 		
@@ -264,7 +265,7 @@ internal	class SerialPortConnection
 				if (terminator != 0 && length > 0 && data[length - 1] != terminator)
 				{
 					//递归
-					byte[] rest = ReadUntilIdle(terminator);
+					byte[] rest = ReadUntilIdle(terminator, maxLength - length);
 					byte[] combined = new byte[data.Length + rest.Length];
 					Array.Copy(data, 0, combined, 0, data.Length);
 					Array.Copy(rest, 0, combined, data.Length, rest.Length);
@@ -275,7 +276,7 @@ internal	class SerialPortConnection
 			}
 			catch
 			{
-				byte[] empty = new byte[1];
+				byte[] empty = new byte[0];
 				return empty;
 			}
 		}

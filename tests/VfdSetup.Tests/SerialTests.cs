@@ -1,3 +1,4 @@
+using System.IO.Ports;
 using PrinterCommands;
 using SerialPortHelper;
 using Xunit;
@@ -30,6 +31,25 @@ namespace VfdSetup.Tests
                 port.ClosePort();
                 Assert.False(port.OpenComPort(Harness.Port + 1, 9600));
                 Assert.Equal("", port.PortName);
+            });
+        }
+
+        [Fact]
+        public void ReadIntoCountsWhatArrivedAndOpeningAgainClosesTheOldPort()
+        {
+            harness.Identity("modelid=0x41");
+            harness.Run(() =>
+            {
+                SerialPortConnection port = new SerialPortConnection();
+                Assert.True(port.OpenComPort(Harness.Port, 9600));
+                SerialPort first = port.Port;
+                Assert.True(port.OpenComPort(Harness.Port, 9600));
+                Assert.False(first.IsOpen);
+                port.WriteWithPacing(PrinterCommandTable.ModelIdQuery);
+                Assert.True(port.WaitForBytes(1, 1000));
+                byte[] buffer = new byte[4];
+                Assert.Equal(1, port.ReadInto(ref buffer, 4, 500));
+                port.ClosePort();
             });
         }
     }
