@@ -29,6 +29,14 @@ namespace VfdSetup.Tests
         }
 
         [Fact]
+        public void RegistryMarkerIsWrittenWhereItIsLookedFor()
+        {
+            Assert.Equal(0, UsbDeviceRegistry.WriteRegistryMarker());
+            using (RegistryKey key = Registry.LocalMachine.OpenSubKey(Strings.Get(24954)))
+                Assert.Equal(Strings.Get(25014), key?.GetValue(Strings.Get(24994)));
+        }
+
+        [Fact]
         public void CodePageNumbersAreLookedUp()
         {
             Assert.Equal(932, FirmwareHelpers.GetCodePageNumber(Strings.Get(27490)));

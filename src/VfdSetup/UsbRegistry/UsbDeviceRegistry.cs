@@ -45,7 +45,7 @@ namespace VfdSetup.UsbRegistry
             // Open failed - we create the key
             if (key == null)
             {
-                key = Registry.ClassesRoot.CreateSubKey(keyPath);
+                key = Registry.LocalMachine.CreateSubKey(keyPath);
             }
             key.SetValue(Strings.MwmSNmDeu1(24994), Strings.MwmSNmDeu1(25014));
             key.Close();
@@ -127,7 +127,7 @@ namespace VfdSetup.UsbRegistry
                         // Returns on the first equal value, as the integer after its first 3
                         // characters. For example, a value of "abc7" yields 7. Non-numeric text
                         // makes Convert throw, and the catch returns 0, the same as not found.
-                        if (value == searched) return Convert.ToInt32(value.Substring(3));
+                        if (value == searched) { key.Close(); return Convert.ToInt32(value.Substring(3)); }
                     }
                     key.Close();
                 }
@@ -206,7 +206,12 @@ namespace VfdSetup.UsbRegistry
                             // second. With markers at 4 and 13 this is Substring(4, 17), ending at
                             // index 20. A slice past the end throws, and the inner catch moves on
                             // to the next device.
-                            if (deviceId.Contains(Strings.MwmSNmDeu1(24206)) && deviceId.Contains(Strings.MwmSNmDeu1(24172))) return deviceId.Substring(deviceId.IndexOf(Strings.MwmSNmDeu1(24206)), deviceId.IndexOf(Strings.MwmSNmDeu1(24172)) - deviceId.IndexOf(Strings.MwmSNmDeu1(24206)) + 8);
+                            if (deviceId.Contains(Strings.MwmSNmDeu1(24206)) && deviceId.Contains(Strings.MwmSNmDeu1(24172)))
+                            {
+                                string port = deviceId.Substring(deviceId.IndexOf(Strings.MwmSNmDeu1(24206)), deviceId.IndexOf(Strings.MwmSNmDeu1(24172)) - deviceId.IndexOf(Strings.MwmSNmDeu1(24206)) + 8);
+                                searcher.Dispose();
+                                return port;
+                            }
                         }
                     }
                     catch
@@ -243,7 +248,12 @@ namespace VfdSetup.UsbRegistry
                             string displayName = device.Properties[Strings.MwmSNmDeu1(25336)].Value.ToString();
                             // If the suffix comes before the marker or is missing, the length is
                             // negative and the inner catch skips this device.
-                            if (deviceId.Contains(Strings.MwmSNmDeu1(24206)) && deviceId.Contains(Strings.MwmSNmDeu1(24172)) && deviceId.Contains(vendor) && deviceId.Contains(product)) return displayName.Substring(displayName.IndexOf(Strings.MwmSNmDeu1(25404)), displayName.IndexOf(Strings.MwmSNmDeu1(176)) - displayName.IndexOf(Strings.MwmSNmDeu1(25404)));
+                            if (deviceId.Contains(Strings.MwmSNmDeu1(24206)) && deviceId.Contains(Strings.MwmSNmDeu1(24172)) && deviceId.Contains(vendor) && deviceId.Contains(product))
+                            {
+                                string name = displayName.Substring(displayName.IndexOf(Strings.MwmSNmDeu1(25404)), displayName.IndexOf(Strings.MwmSNmDeu1(176)) - displayName.IndexOf(Strings.MwmSNmDeu1(25404)));
+                                searcher.Dispose();
+                                return name;
+                            }
                         }
                     }
                     catch
@@ -352,7 +362,7 @@ namespace VfdSetup.UsbRegistry
                                 // Open succeed
                                 if (key != null)
                                 {
-                                    if (key.GetValue(Strings.MwmSNmDeu1(25192)) == null) continue;
+                                    if (key.GetValue(Strings.MwmSNmDeu1(25192)) == null) { key.Close(); continue; }
                                     deviceValue = (string)key.GetValue(Strings.MwmSNmDeu1(25192));
                                     int match = 0;
                                     while (match < knownValues.Length)
@@ -419,7 +429,7 @@ namespace VfdSetup.UsbRegistry
                                 {
                                     // A null searched also matches an instance that lacks the
                                     // value, since GetValue then returns null.
-                                    if (searched == (string)key.GetValue(Strings.MwmSNmDeu1(25192))) return deviceKey;
+                                    if (searched == (string)key.GetValue(Strings.MwmSNmDeu1(25192))) { key.Close(); return deviceKey; }
                                     key.Close();
                                 }
                             }
@@ -474,6 +484,7 @@ namespace VfdSetup.UsbRegistry
                                         // Reads from the instance key itself, not from the subkey
                                         // whose value matched.
                                         result = (string)key.GetValue(Strings.MwmSNmDeu1(25496));
+                                        key.Close();
                                         // Cuts at the first '(' only when it is not the first
                                         // character. For example, "Name (X)" becomes "Name " with
                                         // its trailing space kept.
