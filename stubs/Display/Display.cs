@@ -153,7 +153,7 @@ namespace DisplayStandIn
             On(new byte[] { 0x1C, 0xCC }, 2, c => { Receive(Mode.Flash, "flash", 256, 8192); pty.Write(Ack); });
             // Firmware words: 1C 3E 03 restarts the display, which greets with BB at 115200.
             On(new byte[] { 0x1C, 0x3E, 0x03 }, 3, c => pty.Write(Ack, 0xBB));
-            // With download=no in the identity the display does not heed it and stays out of download mode.
+            // 1B EA and the unlock bytes ask for download mode; with download=no in the identity it is ignored.
             On(new byte[] { 0x1B, 0xEA }.Concat(unlock).ToArray(), 12, c => { download = Identity()["download"] != "no"; reversed = true; });
             On(new byte[] { 0x1B, 0xEF }.Concat(unlock).ToArray(), 12, c => reversed = false);
             On(new byte[] { 0x00, 0x09, 0x06 }, 3, c => pty.Write(Ack, Ack));
