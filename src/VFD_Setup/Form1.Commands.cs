@@ -15,7 +15,7 @@ namespace VFD_Setup
         // ----------------------------------
         private void ConvertInput(object sender, EventArgs e)
         {
-            if (compressCheck.Checked == false)
+            if (textModeCheck.Checked == false)
             {
                 // Uppercasing first lets "0x" match as "0X", so "0x1B, 0x40" becomes "1B40".
                 string NewString = detailBox.Text.ToUpper().Replace("0X", "")
@@ -101,9 +101,9 @@ namespace VFD_Setup
         {
             if (e.KeyValue == 13)
             {
-                // Enter acts only while w9ELBmAwly is enabled. Handled keeps the key from reaching
+                // Enter acts only while convertButton is enabled. Handled keeps the key from reaching
                 // the box.
-                if (w9ELBmAwly.Enabled)
+                if (convertButton.Enabled)
                 {
                     ConvertInput(null, null);
                     e.Handled = true;
@@ -121,7 +121,7 @@ namespace VFD_Setup
             // Tx and cb pair by index. Entries 0 and 1 are handled apart and send only their last
             // four characters, or all of a shorter text; entries 2 to 4 go through the loop.
             TextBox[] Tx = { SlotBox1, SlotBox2, SlotBox3, SlotBox5, SlotBox8 };
-            CheckBox[] cb = { slot1Enabled, phcLJonoVC, registerCheck, desktopIconCheck, autoStartCheck };
+            CheckBox[] cb = { slot1Enabled, slot2Enabled, slot3Enabled, slot5Enabled, slot8Enabled };
 
             // Inputs stay disabled for the whole send and are enabled again whether or not it
             // succeeds.
@@ -130,7 +130,7 @@ namespace VFD_Setup
             string Send = "";
             Send += (slot1Enabled.Checked ?
                 SlotBox1.Text.Substring(Math.Max(0, SlotBox1.Text.Length - 4)) : "") + ",";
-            Send += (phcLJonoVC.Checked ?
+            Send += (slot2Enabled.Checked ?
                 SlotBox2.Text.Substring(Math.Max(0, SlotBox2.Text.Length - 4)) : "") + ",";
 
             // Every field ends with a comma, so the payload always holds five fields, with
@@ -232,12 +232,12 @@ namespace VFD_Setup
                 // Names ending in '7' hide the orientation choice and force index 1.
                 if (selectedDevice[selectedDevice.Length - 1] == '7')
                 {
-                    secretLabel.Visible = OrientationCombo.Visible = false;
+                    orientationLabel.Visible = OrientationCombo.Visible = false;
                     OrientationCombo.SelectedIndex = 1;
                 }
                 else
                 {
-                    secretLabel.Visible = OrientationCombo.Visible = true;
+                    orientationLabel.Visible = OrientationCombo.Visible = true;
                 }
 
                 // There is no break, so the last matching keyword wins.
@@ -263,39 +263,39 @@ namespace VFD_Setup
 
         private void ToggleMode(object sender, EventArgs e)
         {
-            debugRunButton.Enabled = false;
+            modeButton.Enabled = false;
 
             // == LP Server XE ==
-            if (debugRunButton.Text == "LP Server XE")
+            if (modeButton.Text == "LP Server XE")
             {
-                debugRunButton.Text = Strings.MwmSNmDeu1(18618);
-                Vd3LtkIZWS.Text = "Controller for XE002-based third-party hardware";
+                modeButton.Text = Strings.MwmSNmDeu1(18618);
+                modeLabel.Text = "Controller for XE002-based third-party hardware";
 
                 profileCombo.Visible = true;
                 driveCombo.Visible = false;
 
-                ejectButton.Text = Strings.MwmSNmDeu1(18664);
-                formatButton.Text = Strings.MwmSNmDeu1(18706);
-                chooseButton.Text = Strings.MwmSNmDeu1(18748);
-                // cancelButton is shown only in the other mode.
-                cancelButton.Visible = false;
+                browseButton.Text = Strings.MwmSNmDeu1(18664);
+                flashButton.Text = Strings.MwmSNmDeu1(18706);
+                flashImageButton.Text = Strings.MwmSNmDeu1(18748);
+                // bootImagesButton is shown only in the other mode.
+                bootImagesButton.Visible = false;
             }
             else
             {
-                debugRunButton.Text = "LP Server XE";
-                Vd3LtkIZWS.Text = "Pin to pin USB replacement for second source parts";
+                modeButton.Text = "LP Server XE";
+                modeLabel.Text = "Pin to pin USB replacement for second source parts";
 
                 profileCombo.Visible = false;
                 driveCombo.Visible = true;
 
-                ejectButton.Text = Strings.MwmSNmDeu1(18790);
-                formatButton.Text = Strings.MwmSNmDeu1(18830);
-                chooseButton.Text = Strings.MwmSNmDeu1(18870);
-                cancelButton.Text = Strings.MwmSNmDeu1(18910);
-                cancelButton.Visible = true;
+                browseButton.Text = Strings.MwmSNmDeu1(18790);
+                flashButton.Text = Strings.MwmSNmDeu1(18830);
+                flashImageButton.Text = Strings.MwmSNmDeu1(18870);
+                bootImagesButton.Text = Strings.MwmSNmDeu1(18910);
+                bootImagesButton.Visible = true;
             }
 
-            debugRunButton.Enabled = true;
+            modeButton.Enabled = true;
         }
 
         protected override void Dispose(bool disposing)

@@ -9,12 +9,12 @@ namespace VFD_Setup
         private void InitializeComponent()
         {
             this.components = new System.ComponentModel.Container();
-            this.resetButton2 = new System.Windows.Forms.Button();
-            this.applyButton = new System.Windows.Forms.Button();
-            this.scanButton = new System.Windows.Forms.Button();
-            this.finishButton = new System.Windows.Forms.Button();
-            this.ReadButton = new System.Windows.Forms.Button();
-            this.tabButton6 = new System.Windows.Forms.Button();
+            this.deviceTabButton = new System.Windows.Forms.Button();
+            this.settingsTabButton = new System.Windows.Forms.Button();
+            this.messageTabButton = new System.Windows.Forms.Button();
+            this.firmwareTabButton = new System.Windows.Forms.Button();
+            this.consoleTabButton = new System.Windows.Forms.Button();
+            this.productTabButton = new System.Windows.Forms.Button();
             this.portBox = new System.Windows.Forms.ComboBox();
             this.baudRateBox = new System.Windows.Forms.ComboBox();
             this.ModelCombo = new System.Windows.Forms.ComboBox();
@@ -37,38 +37,38 @@ namespace VFD_Setup
             this.SlotBox7 = new System.Windows.Forms.TextBox();
             this.SlotBox8 = new System.Windows.Forms.TextBox();
             this.slot1Enabled = new System.Windows.Forms.CheckBox();
-            this.phcLJonoVC = new System.Windows.Forms.CheckBox();
-            this.registerCheck = new System.Windows.Forms.CheckBox();
-            this.desktopIconCheck = new System.Windows.Forms.CheckBox();
-            this.autoStartCheck = new System.Windows.Forms.CheckBox();
+            this.slot2Enabled = new System.Windows.Forms.CheckBox();
+            this.slot3Enabled = new System.Windows.Forms.CheckBox();
+            this.slot5Enabled = new System.Windows.Forms.CheckBox();
+            this.slot8Enabled = new System.Windows.Forms.CheckBox();
             this.sendButton = new System.Windows.Forms.Button();
-            this.secretLabel = new System.Windows.Forms.Label();
+            this.orientationLabel = new System.Windows.Forms.Label();
             this.OrientationCombo = new System.Windows.Forms.ComboBox();
             this.ItemsTwoCombo = new System.Windows.Forms.ComboBox();
-            this.ListCombo = new System.Windows.Forms.ComboBox();
+            this.CodePageNameCombo = new System.Windows.Forms.ComboBox();
             this.CodePageCombo = new System.Windows.Forms.ComboBox();
             this.DisplayCombo = new System.Windows.Forms.ComboBox();
             this.IntervalCombo = new System.Windows.Forms.ComboBox();
             this.FlagOneCheck = new System.Windows.Forms.CheckBox();
-            this.FlagTwoCheck = new System.Windows.Forms.CheckBox();
+            this.WideLineCheck = new System.Windows.Forms.CheckBox();
             this.debugBox = new System.Windows.Forms.TextBox();
             this.saveButton = new System.Windows.Forms.Button();
             this.loadButton = new System.Windows.Forms.Button();
             this.SlotBox9 = new System.Windows.Forms.TextBox();
             this.SlotBox10 = new System.Windows.Forms.TextBox();
             this.filePathBox = new System.Windows.Forms.TextBox();
-            this.ejectButton = new System.Windows.Forms.Button();
-            this.formatButton = new System.Windows.Forms.Button();
-            this.chooseButton = new System.Windows.Forms.Button();
-            this.cancelButton = new System.Windows.Forms.Button();
+            this.browseButton = new System.Windows.Forms.Button();
+            this.flashButton = new System.Windows.Forms.Button();
+            this.flashImageButton = new System.Windows.Forms.Button();
+            this.bootImagesButton = new System.Windows.Forms.Button();
             this.detailBox = new System.Windows.Forms.TextBox();
-            this.w9ELBmAwly = new System.Windows.Forms.Button();
-            this.compressCheck = new System.Windows.Forms.CheckBox();
+            this.convertButton = new System.Windows.Forms.Button();
+            this.textModeCheck = new System.Windows.Forms.CheckBox();
             this.codePageTextBox = new System.Windows.Forms.TextBox();
             this.logTextBox = new System.Windows.Forms.TextBox();
             this.clearLogButton = new System.Windows.Forms.Button();
-            this.Vd3LtkIZWS = new System.Windows.Forms.Label();
-            this.debugRunButton = new System.Windows.Forms.Button();
+            this.modeLabel = new System.Windows.Forms.Label();
+            this.modeButton = new System.Windows.Forms.Button();
             this.profileCombo = new System.Windows.Forms.ComboBox();
             this.driveCombo = new System.Windows.Forms.ComboBox();
             this.HexFieldsA = new System.Windows.Forms.TextBox[20];
@@ -78,8 +78,8 @@ namespace VFD_Setup
             //
             // tab buttons
             //
-            System.Windows.Forms.Button[] tabButtons = { this.resetButton2, this.applyButton, this.scanButton, this.finishButton, this.ReadButton, this.tabButton6 };
-            string[] tabNames = { "resetButton2", "applyButton", "scanButton", "finishButton", "ReadButton", "tabButton6" };
+            System.Windows.Forms.Button[] tabButtons = { this.deviceTabButton, this.settingsTabButton, this.messageTabButton, this.firmwareTabButton, this.consoleTabButton, this.productTabButton };
+            string[] tabNames = { "deviceTabButton", "settingsTabButton", "messageTabButton", "firmwareTabButton", "consoleTabButton", "productTabButton" };
             string[] tabTexts = { "Device", "Settings", "Message", "Firmware", "Console", "Product" };
             for (int i = 0; i < tabButtons.Length; i++)
             {
@@ -129,8 +129,8 @@ namespace VFD_Setup
                 slotBoxes[i].Bounds = new System.Drawing.Rectangle(160, 50 + 32 * i, 300, 20);
             }
             this.SlotBox5.TextChanged += new System.EventHandler(this.SelectModelFromText);
-            System.Windows.Forms.CheckBox[] slotChecks = { this.slot1Enabled, this.phcLJonoVC, this.registerCheck, this.desktopIconCheck, this.autoStartCheck };
-            string[] slotCheckNames = { "slot1Enabled", "phcLJonoVC", "registerCheck", "desktopIconCheck", "autoStartCheck" };
+            System.Windows.Forms.CheckBox[] slotChecks = { this.slot1Enabled, this.slot2Enabled, this.slot3Enabled, this.slot5Enabled, this.slot8Enabled };
+            string[] slotCheckNames = { "slot1Enabled", "slot2Enabled", "slot3Enabled", "slot5Enabled", "slot8Enabled" };
             string[] slotCheckTexts = { "Model id", "Type id", "Firmware", "Model", "Extra" };
             System.Windows.Forms.TextBox[] sentBoxes = { this.SlotBox1, this.SlotBox2, this.SlotBox3, this.SlotBox5, this.SlotBox8 };
             for (int i = 0; i < slotChecks.Length; i++)
@@ -151,26 +151,26 @@ namespace VFD_Setup
             //
             // settingsPage
             //
-            this.secretLabel.Name = "secretLabel";
-            this.secretLabel.Text = "Orientation";
-            this.secretLabel.Bounds = new System.Drawing.Rectangle(10, 13, 140, 20);
-            System.Windows.Forms.ComboBox[] settingCombos = { this.OrientationCombo, this.ItemsTwoCombo, this.ListCombo, this.CodePageCombo, this.DisplayCombo, this.IntervalCombo };
-            string[] settingComboNames = { "OrientationCombo", "ItemsTwoCombo", "ListCombo", "CodePageCombo", "DisplayCombo", "IntervalCombo" };
+            this.orientationLabel.Name = "orientationLabel";
+            this.orientationLabel.Text = "Orientation";
+            this.orientationLabel.Bounds = new System.Drawing.Rectangle(10, 13, 140, 20);
+            System.Windows.Forms.ComboBox[] settingCombos = { this.OrientationCombo, this.ItemsTwoCombo, this.CodePageNameCombo, this.CodePageCombo, this.DisplayCombo, this.IntervalCombo };
+            string[] settingComboNames = { "OrientationCombo", "ItemsTwoCombo", "CodePageNameCombo", "CodePageCombo", "DisplayCombo", "IntervalCombo" };
             for (int i = 0; i < settingCombos.Length; i++)
             {
                 settingCombos[i].Name = settingComboNames[i];
                 settingCombos[i].DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
                 settingCombos[i].Bounds = new System.Drawing.Rectangle(160, 10 + 32 * i, 200, 21);
             }
-            this.ListCombo.SelectedIndexChanged += new System.EventHandler(this.ListCombo_SelectedIndexChanged);
+            this.CodePageNameCombo.SelectedIndexChanged += new System.EventHandler(this.CodePageNameCombo_SelectedIndexChanged);
             this.CodePageCombo.SelectedIndexChanged += new System.EventHandler(this.CodePageCombo_SelectedIndexChanged);
             this.FlagOneCheck.Name = "FlagOneCheck";
             this.FlagOneCheck.Text = "Flag one";
             this.FlagOneCheck.Bounds = new System.Drawing.Rectangle(160, 205, 200, 20);
-            this.FlagTwoCheck.Name = "FlagTwoCheck";
-            this.FlagTwoCheck.Text = "Wide second line";
-            this.FlagTwoCheck.Bounds = new System.Drawing.Rectangle(160, 230, 200, 20);
-            this.FlagTwoCheck.CheckedChanged += new System.EventHandler(this.FlagTwoCheck_CheckedChanged);
+            this.WideLineCheck.Name = "WideLineCheck";
+            this.WideLineCheck.Text = "Wide second line";
+            this.WideLineCheck.Bounds = new System.Drawing.Rectangle(160, 230, 200, 20);
+            this.WideLineCheck.CheckedChanged += new System.EventHandler(this.WideLineCheck_CheckedChanged);
             this.debugBox.Name = "debugBox";
             this.debugBox.ReadOnly = true;
             this.debugBox.Bounds = new System.Drawing.Rectangle(370, 106, 80, 20);
@@ -182,9 +182,9 @@ namespace VFD_Setup
             this.loadButton.Text = "Load";
             this.loadButton.Bounds = new System.Drawing.Rectangle(265, 265, 95, 28);
             this.loadButton.Click += new System.EventHandler(this.LoadSettings_Click);
-            this.settingsPage.Controls.Add(this.secretLabel);
+            this.settingsPage.Controls.Add(this.orientationLabel);
             this.settingsPage.Controls.AddRange(settingCombos);
-            this.settingsPage.Controls.AddRange(new System.Windows.Forms.Control[] { this.FlagOneCheck, this.FlagTwoCheck, this.debugBox, this.saveButton, this.loadButton });
+            this.settingsPage.Controls.AddRange(new System.Windows.Forms.Control[] { this.FlagOneCheck, this.WideLineCheck, this.debugBox, this.saveButton, this.loadButton });
             //
             // messagePage: the two message lines and their hex fields, ten to a row
             //
@@ -214,23 +214,23 @@ namespace VFD_Setup
             //
             this.filePathBox.Name = "filePathBox";
             this.filePathBox.Bounds = new System.Drawing.Rectangle(10, 12, 460, 20);
-            this.ejectButton.Name = "ejectButton";
-            this.ejectButton.Text = "Browse";
-            this.ejectButton.Bounds = new System.Drawing.Rectangle(480, 8, 110, 28);
-            this.ejectButton.Click += new System.EventHandler(this.BrowseForImage);
-            this.formatButton.Name = "formatButton";
-            this.formatButton.Text = "Update";
-            this.formatButton.Bounds = new System.Drawing.Rectangle(10, 50, 150, 28);
-            this.formatButton.Click += new System.EventHandler(this.StartFlashing);
-            this.chooseButton.Name = "chooseButton";
-            this.chooseButton.Text = "Flash image";
-            this.chooseButton.Bounds = new System.Drawing.Rectangle(170, 50, 150, 28);
-            this.chooseButton.Click += new System.EventHandler(this.UploadFlashImage);
-            this.cancelButton.Name = "cancelButton";
-            this.cancelButton.Text = "Boot images";
-            this.cancelButton.Bounds = new System.Drawing.Rectangle(330, 50, 150, 28);
-            this.cancelButton.Click += new System.EventHandler(this.UploadBootImages);
-            this.firmwarePage.Controls.AddRange(new System.Windows.Forms.Control[] { this.filePathBox, this.ejectButton, this.formatButton, this.chooseButton, this.cancelButton });
+            this.browseButton.Name = "browseButton";
+            this.browseButton.Text = "Browse";
+            this.browseButton.Bounds = new System.Drawing.Rectangle(480, 8, 110, 28);
+            this.browseButton.Click += new System.EventHandler(this.BrowseForImage);
+            this.flashButton.Name = "flashButton";
+            this.flashButton.Text = "Update";
+            this.flashButton.Bounds = new System.Drawing.Rectangle(10, 50, 150, 28);
+            this.flashButton.Click += new System.EventHandler(this.StartFlashing);
+            this.flashImageButton.Name = "flashImageButton";
+            this.flashImageButton.Text = "Flash image";
+            this.flashImageButton.Bounds = new System.Drawing.Rectangle(170, 50, 150, 28);
+            this.flashImageButton.Click += new System.EventHandler(this.UploadFlashImage);
+            this.bootImagesButton.Name = "bootImagesButton";
+            this.bootImagesButton.Text = "Boot images";
+            this.bootImagesButton.Bounds = new System.Drawing.Rectangle(330, 50, 150, 28);
+            this.bootImagesButton.Click += new System.EventHandler(this.UploadBootImages);
+            this.firmwarePage.Controls.AddRange(new System.Windows.Forms.Control[] { this.filePathBox, this.browseButton, this.flashButton, this.flashImageButton, this.bootImagesButton });
             //
             // consolePage
             //
@@ -238,13 +238,13 @@ namespace VFD_Setup
             this.detailBox.Bounds = new System.Drawing.Rectangle(10, 12, 350, 20);
             this.detailBox.KeyDown += new System.Windows.Forms.KeyEventHandler(this.HandleEnterKey);
             this.detailBox.Enter += new System.EventHandler(this.detailBox_Enter);
-            this.w9ELBmAwly.Name = "w9ELBmAwly";
-            this.w9ELBmAwly.Text = "Send";
-            this.w9ELBmAwly.Bounds = new System.Drawing.Rectangle(370, 8, 80, 28);
-            this.w9ELBmAwly.Click += new System.EventHandler(this.ConvertInput);
-            this.compressCheck.Name = "compressCheck";
-            this.compressCheck.Text = "Text";
-            this.compressCheck.Bounds = new System.Drawing.Rectangle(460, 12, 60, 20);
+            this.convertButton.Name = "convertButton";
+            this.convertButton.Text = "Send";
+            this.convertButton.Bounds = new System.Drawing.Rectangle(370, 8, 80, 28);
+            this.convertButton.Click += new System.EventHandler(this.ConvertInput);
+            this.textModeCheck.Name = "textModeCheck";
+            this.textModeCheck.Text = "Text";
+            this.textModeCheck.Bounds = new System.Drawing.Rectangle(460, 12, 60, 20);
             this.codePageTextBox.Name = "codePageTextBox";
             this.codePageTextBox.Text = "437";
             this.codePageTextBox.Bounds = new System.Drawing.Rectangle(525, 12, 65, 20);
@@ -257,24 +257,24 @@ namespace VFD_Setup
             this.clearLogButton.Text = "Clear";
             this.clearLogButton.Bounds = new System.Drawing.Rectangle(10, 375, 80, 28);
             this.clearLogButton.Click += new System.EventHandler(this.ClearLog);
-            this.consolePage.Controls.AddRange(new System.Windows.Forms.Control[] { this.detailBox, this.w9ELBmAwly, this.compressCheck, this.codePageTextBox, this.logTextBox, this.clearLogButton });
+            this.consolePage.Controls.AddRange(new System.Windows.Forms.Control[] { this.detailBox, this.convertButton, this.textModeCheck, this.codePageTextBox, this.logTextBox, this.clearLogButton });
             //
-            // productPage: debugRunButton is shown only in test mode
+            // productPage: modeButton is shown only in test mode
             //
-            this.Vd3LtkIZWS.Name = "Vd3LtkIZWS";
-            this.Vd3LtkIZWS.Text = "Pin to pin USB replacement for second source parts";
-            this.Vd3LtkIZWS.Bounds = new System.Drawing.Rectangle(10, 12, 580, 20);
-            this.debugRunButton.Name = "debugRunButton";
-            this.debugRunButton.Text = "LP Server XE";
-            this.debugRunButton.Visible = false;
-            this.debugRunButton.Bounds = new System.Drawing.Rectangle(10, 45, 150, 28);
-            this.debugRunButton.Click += new System.EventHandler(this.ToggleMode);
+            this.modeLabel.Name = "modeLabel";
+            this.modeLabel.Text = "Pin to pin USB replacement for second source parts";
+            this.modeLabel.Bounds = new System.Drawing.Rectangle(10, 12, 580, 20);
+            this.modeButton.Name = "modeButton";
+            this.modeButton.Text = "LP Server XE";
+            this.modeButton.Visible = false;
+            this.modeButton.Bounds = new System.Drawing.Rectangle(10, 45, 150, 28);
+            this.modeButton.Click += new System.EventHandler(this.ToggleMode);
             this.profileCombo.Name = "profileCombo";
             this.profileCombo.Visible = false;
             this.profileCombo.Bounds = new System.Drawing.Rectangle(170, 48, 200, 21);
             this.driveCombo.Name = "driveCombo";
             this.driveCombo.Bounds = new System.Drawing.Rectangle(170, 48, 200, 21);
-            this.productPage.Controls.AddRange(new System.Windows.Forms.Control[] { this.Vd3LtkIZWS, this.debugRunButton, this.profileCombo, this.driveCombo });
+            this.productPage.Controls.AddRange(new System.Windows.Forms.Control[] { this.modeLabel, this.modeButton, this.profileCombo, this.driveCombo });
             //
             // statusLabel, installProgress
             //
@@ -298,12 +298,12 @@ namespace VFD_Setup
 
         #endregion
 
-        internal System.Windows.Forms.Button resetButton2;
-        internal System.Windows.Forms.Button applyButton;
-        internal System.Windows.Forms.Button scanButton;
-        internal System.Windows.Forms.Button finishButton;
-        internal System.Windows.Forms.Button ReadButton;
-        internal System.Windows.Forms.Button tabButton6;
+        internal System.Windows.Forms.Button deviceTabButton;
+        internal System.Windows.Forms.Button settingsTabButton;
+        internal System.Windows.Forms.Button messageTabButton;
+        internal System.Windows.Forms.Button firmwareTabButton;
+        internal System.Windows.Forms.Button consoleTabButton;
+        internal System.Windows.Forms.Button productTabButton;
         internal System.Windows.Forms.ComboBox portBox;
         internal System.Windows.Forms.ComboBox baudRateBox;
         internal System.Windows.Forms.ComboBox ModelCombo;
@@ -326,20 +326,20 @@ namespace VFD_Setup
         internal System.Windows.Forms.TextBox SlotBox7;
         internal System.Windows.Forms.TextBox SlotBox8;
         internal System.Windows.Forms.CheckBox slot1Enabled;
-        internal System.Windows.Forms.CheckBox phcLJonoVC;
-        internal System.Windows.Forms.CheckBox registerCheck;
-        internal System.Windows.Forms.CheckBox desktopIconCheck;
-        internal System.Windows.Forms.CheckBox autoStartCheck;
+        internal System.Windows.Forms.CheckBox slot2Enabled;
+        internal System.Windows.Forms.CheckBox slot3Enabled;
+        internal System.Windows.Forms.CheckBox slot5Enabled;
+        internal System.Windows.Forms.CheckBox slot8Enabled;
         internal System.Windows.Forms.Button sendButton;
-        internal System.Windows.Forms.Label secretLabel;
+        internal System.Windows.Forms.Label orientationLabel;
         internal System.Windows.Forms.ComboBox OrientationCombo;
         internal System.Windows.Forms.ComboBox ItemsTwoCombo;
-        internal System.Windows.Forms.ComboBox ListCombo;
+        internal System.Windows.Forms.ComboBox CodePageNameCombo;
         internal System.Windows.Forms.ComboBox CodePageCombo;
         internal System.Windows.Forms.ComboBox DisplayCombo;
         internal System.Windows.Forms.ComboBox IntervalCombo;
         internal System.Windows.Forms.CheckBox FlagOneCheck;
-        internal System.Windows.Forms.CheckBox FlagTwoCheck;
+        internal System.Windows.Forms.CheckBox WideLineCheck;
         internal System.Windows.Forms.TextBox debugBox;
         internal System.Windows.Forms.Button saveButton;
         internal System.Windows.Forms.Button loadButton;
@@ -348,18 +348,18 @@ namespace VFD_Setup
         internal System.Windows.Forms.TextBox[] HexFieldsA;
         internal System.Windows.Forms.TextBox[] HexFieldsB;
         internal System.Windows.Forms.TextBox filePathBox;
-        internal System.Windows.Forms.Button ejectButton;
-        internal System.Windows.Forms.Button formatButton;
-        internal System.Windows.Forms.Button chooseButton;
-        internal System.Windows.Forms.Button cancelButton;
+        internal System.Windows.Forms.Button browseButton;
+        internal System.Windows.Forms.Button flashButton;
+        internal System.Windows.Forms.Button flashImageButton;
+        internal System.Windows.Forms.Button bootImagesButton;
         internal System.Windows.Forms.TextBox detailBox;
-        internal System.Windows.Forms.Button w9ELBmAwly;
-        internal System.Windows.Forms.CheckBox compressCheck;
+        internal System.Windows.Forms.Button convertButton;
+        internal System.Windows.Forms.CheckBox textModeCheck;
         internal System.Windows.Forms.TextBox codePageTextBox;
         internal System.Windows.Forms.TextBox logTextBox;
         internal System.Windows.Forms.Button clearLogButton;
-        internal System.Windows.Forms.Label Vd3LtkIZWS;
-        internal System.Windows.Forms.Button debugRunButton;
+        internal System.Windows.Forms.Label modeLabel;
+        internal System.Windows.Forms.Button modeButton;
         internal System.Windows.Forms.ComboBox profileCombo;
         internal System.Windows.Forms.ComboBox driveCombo;
     }

@@ -43,19 +43,19 @@ namespace VFD_Setup
                     if (!Uri.IsHexDigit(fields[fieldIndex].Text[charIndex]))
                         isHex = false;
 
-                // PadLeft only widens a field to FillMode characters, with leading zeros, and never
+                // PadLeft only widens a field to digitsPerField characters, with leading zeros, and never
                 // shortens it. A field with any non-hex character is replaced by a fixed string.
                 if (isHex)
-                    fields[fieldIndex].Text = fields[fieldIndex].Text.PadLeft(FillMode, '0');
+                    fields[fieldIndex].Text = fields[fieldIndex].Text.PadLeft(digitsPerField, '0');
                 else
-                    fields[fieldIndex].Text = FillMode == 2 ? Strings.MwmSNmDeu1(270) : Strings.MwmSNmDeu1(390);
+                    fields[fieldIndex].Text = digitsPerField == 2 ? Strings.MwmSNmDeu1(270) : Strings.MwmSNmDeu1(390);
 
                 hexText += fields[fieldIndex].Text;
             }
 
-            // With FillMode other than 2 the text is read as big-endian UTF-16, two bytes and so
+            // With digitsPerField other than 2 the text is read as big-endian UTF-16, two bytes and so
             // four hex digits per character.
-            System.Text.Encoding encoding = FillMode == 2 ? Encoding.GetEncoding(codePage) : Encoding.BigEndianUnicode;
+            System.Text.Encoding encoding = digitsPerField == 2 ? Encoding.GetEncoding(codePage) : Encoding.BigEndianUnicode;
             return encoding.GetString(FirmwareHelpers.HexToBytes(hexText));
         }
         //Opens a file dialog to select the firmware file.
@@ -196,7 +196,7 @@ namespace VFD_Setup
                             }
                         }
                         else
-                            success = k8VmeaGFB(image);
+                            success = UploadBootloaderPages(image);
 
                         if (success)
                             MessageBox.Show(Strings.MwmSNmDeu1(16824));

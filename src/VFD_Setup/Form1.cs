@@ -21,23 +21,23 @@ namespace VFD_Setup
         // What DetectDevice found: 0 to 5, or -1 when nothing answered.
         private int DeviceMode;
         // Nested TextChanged events a hex split still has to raise, and the fields focus moves on.
-        private int ProfileIndex;
-        private int DriveIndex;
+        private int pendingSplitEvents;
+        private int focusOffset;
         // Hex digits per field: 2 for a single-byte code page, 4 for UTF-16.
-        private int FillMode = 2;
-        private bool showHints = false;
+        private int digitsPerField = 2;
+        private bool littleEndian = false;
         // One model id per ModelCombo item, in the same order.
         private string[] keywords;
         // The items of OrientationCombo, ItemsTwoCombo, DisplayCombo and IntervalCombo.
-        private string[] itemsOne;
+        private string[] orientationItems;
         private string[] itemsTwo;
-        private string[] hostNames;
-        private string[] portNames;
+        private string[] displayItems;
+        private string[] intervalItems;
         // The message line texts last turned into hex.
         private string displayText;
         private string nameText;
-        private string[] profileNames;
-        private string[] driveNames;
+        private string[] codePageNames;
+        private string[] codePageNumbers;
         private bool testMode;
 
         public Form1()
@@ -48,19 +48,19 @@ namespace VFD_Setup
             ModelCombo.Items.AddRange(keywords);
             ModelCombo.SelectedIndex = 0;
             baudRateBox.SelectedIndex = 0;
-            itemsOne = new string[] { "Normal", "Rotated" };
+            orientationItems = new string[] { "Normal", "Rotated" };
             itemsTwo = new string[] { "One line", "Two lines" };
-            hostNames = new string[] { "25%", "50%", "75%", "100%" };
-            portNames = new string[] { "Off", "1 s", "2 s", "5 s" };
-            SetProfileNames(new string[] { "PC437", "PC850", "PC858", "PC866", "WPC1252" });
-            SetDriveNames(new string[] { "437", "850", "1252", StringTable.Strings.Get(264), StringTable.Strings.Get(16268) });
-            OrientationCombo.Items.AddRange(itemsOne);
+            displayItems = new string[] { "25%", "50%", "75%", "100%" };
+            intervalItems = new string[] { "Off", "1 s", "2 s", "5 s" };
+            SetCodePageNames(new string[] { "PC437", "PC850", "PC858", "PC866", "WPC1252" });
+            SetCodePageNumbers(new string[] { "437", "850", "1252", StringTable.Strings.Get(264), StringTable.Strings.Get(16268) });
+            OrientationCombo.Items.AddRange(orientationItems);
             ItemsTwoCombo.Items.AddRange(itemsTwo);
-            ListCombo.Items.AddRange(GetProfileNames());
-            CodePageCombo.Items.AddRange(GetDriveNames());
-            DisplayCombo.Items.AddRange(hostNames);
-            IntervalCombo.Items.AddRange(portNames);
-            OrientationCombo.SelectedIndex = ItemsTwoCombo.SelectedIndex = ListCombo.SelectedIndex = CodePageCombo.SelectedIndex = DisplayCombo.SelectedIndex = IntervalCombo.SelectedIndex = 0;
+            CodePageNameCombo.Items.AddRange(GetCodePageNames());
+            CodePageCombo.Items.AddRange(GetCodePageNumbers());
+            DisplayCombo.Items.AddRange(displayItems);
+            IntervalCombo.Items.AddRange(intervalItems);
+            OrientationCombo.SelectedIndex = ItemsTwoCombo.SelectedIndex = CodePageNameCombo.SelectedIndex = CodePageCombo.SelectedIndex = DisplayCombo.SelectedIndex = IntervalCombo.SelectedIndex = 0;
             // Each entry is the port name, then the device's codes; the port name is shown apart.
             string marker = StringTable.Strings.Get(25414);
             foreach (string entry in VfdSetup.UsbRegistry.UsbDeviceRegistry.FindMatchingDeviceKey().Split(new string[] { StringTable.Strings.Get(286) }, StringSplitOptions.RemoveEmptyEntries))
@@ -68,26 +68,26 @@ namespace VFD_Setup
             if (portBox.Items.Count > 0) portBox.SelectedIndex = 0;
         }
 
-        private string[] GetProfileNames() { return profileNames; }
+        private string[] GetCodePageNames() { return codePageNames; }
 
-        private void SetProfileNames(string[] names) { profileNames = names; }
+        private void SetCodePageNames(string[] names) { codePageNames = names; }
 
-        private string[] GetDriveNames() { return driveNames; }
+        private string[] GetCodePageNumbers() { return codePageNumbers; }
 
-        private void SetDriveNames(string[] names) { driveNames = names; }
+        private void SetCodePageNumbers(string[] names) { codePageNumbers = names; }
 
         private bool GetTestMode() { return testMode; }
 
         private void SetTestMode(bool enabled)
         {
             testMode = enabled;
-            debugRunButton.Visible = enabled;
+            modeButton.Visible = enabled;
         }
 
         // Enables or disables the inputs while a job runs; the baud rate stays tied to the tab.
         private void AllEnabled(bool enabled)
         {
-            foreach (Control control in new Control[] { mainTabs, portBox, ModelCombo, resetButton2, applyButton, scanButton, finishButton, ReadButton, tabButton6 })
+            foreach (Control control in new Control[] { mainTabs, portBox, ModelCombo, deviceTabButton, settingsTabButton, messageTabButton, firmwareTabButton, consoleTabButton, productTabButton })
                 control.Enabled = enabled;
             baudRateBox.Enabled = enabled && mainTabs.SelectedIndex > 2;
         }
@@ -142,7 +142,7 @@ namespace VFD_Setup
             return FirmwareHelpers.ProgramFirmwareLarge(image, new SerialPortConnection(), SelectedPortNumber(), FirmwareHelpers.ParseDigits(baudRateBox.Text), ref progress);
         }
 
-        private bool k8VmeaGFB(byte[] image)
+        private bool UploadBootloaderPages(byte[] image)
         {
             int progress = 0;
             return FirmwareHelpers.ProgramFirmwareBootloader(image, new SerialPortConnection(), SelectedPortNumber(), FirmwareHelpers.ParseDigits(baudRateBox.Text), ref progress);
@@ -166,8 +166,8 @@ namespace VFD_Setup
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void TabButton_Click(object sender, EventArgs e)
         {
-            foreach (Button button in new Button[] { resetButton2, applyButton, scanButton, finishButton, ReadButton, tabButton6 })
-                if (sender.Equals(button)) mainTabs.SelectedIndex = Array.IndexOf(new Button[] { resetButton2, applyButton, scanButton, finishButton, ReadButton, tabButton6 }, button);
+            foreach (Button button in new Button[] { deviceTabButton, settingsTabButton, messageTabButton, firmwareTabButton, consoleTabButton, productTabButton })
+                if (sender.Equals(button)) mainTabs.SelectedIndex = Array.IndexOf(new Button[] { deviceTabButton, settingsTabButton, messageTabButton, firmwareTabButton, consoleTabButton, productTabButton }, button);
             // The baud rate can be changed only on tabs after the third.
             baudRateBox.Enabled = (mainTabs.SelectedIndex > 2);
         }
@@ -189,18 +189,18 @@ namespace VFD_Setup
                 // The fields are read back by position as values[0]..values[9], so this order must
                 // match LoadSettings.
                 writer.WriteLine(DeviceMode.ToString() + StringTable.Strings.Get(286) + SlotBox5.Text +
-                                     StringTable.Strings.Get(286) + OrientationCombo.SelectedIndex + StringTable.Strings.Get(286) + ItemsTwoCombo.SelectedIndex + StringTable.Strings.Get(286) + ListCombo.SelectedIndex +
+                                     StringTable.Strings.Get(286) + OrientationCombo.SelectedIndex + StringTable.Strings.Get(286) + ItemsTwoCombo.SelectedIndex + StringTable.Strings.Get(286) + CodePageNameCombo.SelectedIndex +
                                      StringTable.Strings.Get(286) + CodePageCombo.SelectedIndex + StringTable.Strings.Get(286) + DisplayCombo.SelectedIndex + StringTable.Strings.Get(286) +
                                      IntervalCombo.SelectedIndex + StringTable.Strings.Get(286) + (FlagOneCheck.Checked ? StringTable.Strings.Get(16126) : StringTable.Strings.Get(16118)) +
-                                     StringTable.Strings.Get(286) + (FlagTwoCheck.Checked ? StringTable.Strings.Get(16134) : StringTable.Strings.Get(842)));
+                                     StringTable.Strings.Get(286) + (WideLineCheck.Checked ? StringTable.Strings.Get(16134) : StringTable.Strings.Get(842)));
                 writer.WriteLine(SlotBox9.Text);
                 writer.WriteLine(SlotBox10.Text);
                 // The lists block begins with the marker that LoadSettings splits on. Lists and
                 // items use separate separators, and the six lists are in a fixed order.
-                writer.WriteLine(StringTable.Strings.Get(16140) + string.Join(StringTable.Strings.Get(16150), itemsOne) + StringTable.Strings.Get(16164) +
-                                     string.Join(StringTable.Strings.Get(16150), itemsTwo) + StringTable.Strings.Get(16164) + string.Join(StringTable.Strings.Get(16150), GetProfileNames()) +
-                                     StringTable.Strings.Get(16164) + string.Join(StringTable.Strings.Get(16150), GetDriveNames()) + StringTable.Strings.Get(16164) +
-                                     string.Join(StringTable.Strings.Get(16150), hostNames) + StringTable.Strings.Get(16164) + string.Join(StringTable.Strings.Get(16150), portNames));
+                writer.WriteLine(StringTable.Strings.Get(16140) + string.Join(StringTable.Strings.Get(16150), orientationItems) + StringTable.Strings.Get(16164) +
+                                     string.Join(StringTable.Strings.Get(16150), itemsTwo) + StringTable.Strings.Get(16164) + string.Join(StringTable.Strings.Get(16150), GetCodePageNames()) +
+                                     StringTable.Strings.Get(16164) + string.Join(StringTable.Strings.Get(16150), GetCodePageNumbers()) + StringTable.Strings.Get(16164) +
+                                     string.Join(StringTable.Strings.Get(16150), displayItems) + StringTable.Strings.Get(16164) + string.Join(StringTable.Strings.Get(16150), intervalItems));
                 writer.Close();
             }
         }
@@ -244,30 +244,30 @@ namespace VFD_Setup
                     string[] listParts = lists.Split(listSeparator, StringSplitOptions.RemoveEmptyEntries);
                     OrientationCombo.Items.Clear();
                     ItemsTwoCombo.Items.Clear();
-                    ListCombo.Items.Clear();
+                    CodePageNameCombo.Items.Clear();
                     CodePageCombo.Items.Clear();
                     DisplayCombo.Items.Clear();
                     IntervalCombo.Items.Clear();
-                    itemsOne = null;
-                    itemsOne = listParts[0].Split(itemSeparator, StringSplitOptions.RemoveEmptyEntries);
+                    orientationItems = null;
+                    orientationItems = listParts[0].Split(itemSeparator, StringSplitOptions.RemoveEmptyEntries);
                     itemsTwo = null;
                     itemsTwo = listParts[1].Split(itemSeparator, StringSplitOptions.RemoveEmptyEntries);
-                    SetProfileNames(null);
-                    SetProfileNames(listParts[2].Split(itemSeparator, StringSplitOptions.RemoveEmptyEntries)); 
-                    SetDriveNames(null);
-                    SetDriveNames(listParts[3].Split(itemSeparator, StringSplitOptions.RemoveEmptyEntries));
-                    hostNames = null;
-                    hostNames = listParts[4].Split(itemSeparator, StringSplitOptions.RemoveEmptyEntries);
-                    portNames = null;
-                    portNames = listParts[5].Split(itemSeparator, StringSplitOptions.RemoveEmptyEntries);
+                    SetCodePageNames(null);
+                    SetCodePageNames(listParts[2].Split(itemSeparator, StringSplitOptions.RemoveEmptyEntries)); 
+                    SetCodePageNumbers(null);
+                    SetCodePageNumbers(listParts[3].Split(itemSeparator, StringSplitOptions.RemoveEmptyEntries));
+                    displayItems = null;
+                    displayItems = listParts[4].Split(itemSeparator, StringSplitOptions.RemoveEmptyEntries);
+                    intervalItems = null;
+                    intervalItems = listParts[5].Split(itemSeparator, StringSplitOptions.RemoveEmptyEntries);
                     // Items must be added before the saved SelectedIndex values are applied below,
                     // or those assignments throw.
-                    OrientationCombo.Items.AddRange(itemsOne);
+                    OrientationCombo.Items.AddRange(orientationItems);
                     ItemsTwoCombo.Items.AddRange(itemsTwo);
-                    ListCombo.Items.AddRange(GetProfileNames());
-                    CodePageCombo.Items.AddRange(GetDriveNames());
-                    DisplayCombo.Items.AddRange(hostNames);
-                    IntervalCombo.Items.AddRange(portNames);
+                    CodePageNameCombo.Items.AddRange(GetCodePageNames());
+                    CodePageCombo.Items.AddRange(GetCodePageNumbers());
+                    DisplayCombo.Items.AddRange(displayItems);
+                    IntervalCombo.Items.AddRange(intervalItems);
                 }
                 // None keeps an empty message line, so each line stays at its index.
                 string[] lineSeparator = new string[] { StringTable.Strings.Get(278) }, lines = settings.Split(lineSeparator, StringSplitOptions.None), values = lines[0].Split(new string[] { StringTable.Strings.Get(286) }, StringSplitOptions.None);
@@ -276,20 +276,20 @@ namespace VFD_Setup
                 for (int i = 0; i < keywords.Length; i++) if (values[1].Contains(keywords[i])) ModelCombo.SelectedIndex = i;
                 OrientationCombo.SelectedIndex = Convert.ToInt32(values[2]);
                 ItemsTwoCombo.SelectedIndex = Convert.ToInt32(values[3]);
-                ListCombo.SelectedIndex = Convert.ToInt32(values[4]);
+                CodePageNameCombo.SelectedIndex = Convert.ToInt32(values[4]);
                 CodePageCombo.SelectedIndex = Convert.ToInt32(values[5]);
                 DisplayCombo.SelectedIndex = Convert.ToInt32(values[6]);
                 IntervalCombo.SelectedIndex = Convert.ToInt32(values[7]);
                 // Only an exact match to the checked string counts as checked.
                 FlagOneCheck.Checked = (values[8] == StringTable.Strings.Get(16126)) ? true : false;
-                FlagTwoCheck.Checked = (values[9] == StringTable.Strings.Get(16134)) ? true : false;
+                WideLineCheck.Checked = (values[9] == StringTable.Strings.Get(16134)) ? true : false;
                 // Blanking the boxes and calling the handlers resets displayText and nameText.
                 // That way the hex fields are rebuilt even when the loaded text equals the cached
                 // text.
                 SlotBox9.Text = SlotBox10.Text = "";
                 SlotBox9_TextChanged(null, null);
                 SlotBox10_TextChanged(null, null);
-                // The second line is padded to 40 so it fills the wide layout when FlagTwoCheck is
+                // The second line is padded to 40 so it fills the wide layout when WideLineCheck is
                 // set.
                 SlotBox9.Text = lines[1];SlotBox10.Text = lines[2].PadRight(40);
                 SlotBox9_TextChanged(null, null);
@@ -389,13 +389,13 @@ namespace VFD_Setup
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void ListCombo_SelectedIndexChanged(object sender, EventArgs e)
+        private void CodePageNameCombo_SelectedIndexChanged(object sender, EventArgs e)
         {
             if (CodePageCombo.Text == StringTable.Strings.Get(264) && CodePageCombo.SelectedIndex > -1) {
                 try
                 {
-                    codePage = FirmwareHelpers.GetCodePageNumber(ListCombo.Text);
-                    if (codePage == 0) codePage = FirmwareHelpers.ParseDigits(ListCombo.Text);
+                    codePage = FirmwareHelpers.GetCodePageNumber(CodePageNameCombo.Text);
+                    if (codePage == 0) codePage = FirmwareHelpers.ParseDigits(CodePageNameCombo.Text);
                     if (codePage == 0) codePage = 437;
                     // This model, once detected, always uses 437.
                     if (ModelCombo.SelectedItem.ToString() == StringTable.Strings.Get(0) && DeviceMode > 0) codePage = 437;
@@ -415,12 +415,12 @@ namespace VFD_Setup
             {
                 try
                 {
-                    // Name lookup is tried first in ListCombo_SelectedIndexChanged but last here,
+                    // Name lookup is tried first in CodePageNameCombo_SelectedIndexChanged but last here,
                     // after the digits.
                     if (CodePageCombo.Text.ToLower().Contains(StringTable.Strings.Get(16268))) codePage = 932;
                     else codePage = FirmwareHelpers.ParseDigits(CodePageCombo.Text);
-                    if (codePage == 0) codePage = FirmwareHelpers.ParseDigits(ListCombo.Text);
-                    if (codePage == 0) codePage = FirmwareHelpers.GetCodePageNumber(ListCombo.Text);
+                    if (codePage == 0) codePage = FirmwareHelpers.ParseDigits(CodePageNameCombo.Text);
+                    if (codePage == 0) codePage = FirmwareHelpers.GetCodePageNumber(CodePageNameCombo.Text);
                     if (codePage == 0) codePage = 437;
                     Encoding encoding = Encoding.GetEncoding(codePage);
                 }
@@ -442,10 +442,10 @@ namespace VFD_Setup
                 }
             }
             // While nested events from a split are still pending, each one only lowers the count.
-            // The last one moves focus DriveIndex fields on, puts the caret at the end, and
+            // The last one moves focus focusOffset fields on, puts the caret at the end, and
             // rebuilds the message text once that field is full.
-            if (ProfileIndex != 0) ProfileIndex--;
-            else if (index + DriveIndex < HexFieldsA.Length) { if (HexFieldsA[index + DriveIndex].Text.Length == FillMode) { SlotBox9.Text = ReadEncodedFields(HexFieldsA, false); }; HexFieldsA[index + DriveIndex].Focus(); HexFieldsA[index + DriveIndex].Select(HexFieldsA[index + DriveIndex].Text.Length, 0); DriveIndex = 0; }
+            if (pendingSplitEvents != 0) pendingSplitEvents--;
+            else if (index + focusOffset < HexFieldsA.Length) { if (HexFieldsA[index + focusOffset].Text.Length == digitsPerField) { SlotBox9.Text = ReadEncodedFields(HexFieldsA, false); }; HexFieldsA[index + focusOffset].Focus(); HexFieldsA[index + focusOffset].Select(HexFieldsA[index + focusOffset].Text.Length, 0); focusOffset = 0; }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -458,17 +458,17 @@ namespace VFD_Setup
                     break;
                 }
             }
-            if (ProfileIndex != 0) ProfileIndex--;
-            else if (index + DriveIndex < HexFieldsB.Length) { if (HexFieldsB[index + DriveIndex].Text.Length == FillMode) { SlotBox10.Text = ReadEncodedFields(HexFieldsB, FlagTwoCheck.Checked); }; HexFieldsB[index + DriveIndex].Focus(); HexFieldsB[index + DriveIndex].Select(HexFieldsB[index + DriveIndex].Text.Length, 0); DriveIndex = 0; }
+            if (pendingSplitEvents != 0) pendingSplitEvents--;
+            else if (index + focusOffset < HexFieldsB.Length) { if (HexFieldsB[index + focusOffset].Text.Length == digitsPerField) { SlotBox10.Text = ReadEncodedFields(HexFieldsB, WideLineCheck.Checked); }; HexFieldsB[index + focusOffset].Focus(); HexFieldsB[index + focusOffset].Select(HexFieldsB[index + focusOffset].Text.Length, 0); focusOffset = 0; }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void SlotBox9_TextChanged(object sender, EventArgs e)
         {
-            // displayText caches the last encoded text so repeated events do nothing. FillMode 2
+            // displayText caches the last encoded text so repeated events do nothing. digitsPerField 2
             // uses the single-byte code page; otherwise UTF-16 is used, little-endian when
-            // showHints is set.
-            if (displayText != SlotBox9.Text) { displayText = SlotBox9.Text;Encoding encoding = (FillMode == 2) ? Encoding.GetEncoding(codePage) : showHints ? Encoding.Unicode : Encoding.BigEndianUnicode;
+            // littleEndian is set.
+            if (displayText != SlotBox9.Text) { displayText = SlotBox9.Text;Encoding encoding = (digitsPerField == 2) ? Encoding.GetEncoding(codePage) : littleEndian ? Encoding.Unicode : Encoding.BigEndianUnicode;
                 // The whole hex string goes into the first field, and SplitHexInput spreads it
                 // across the rest. For example, 20 chars in code page 437 give 40 hex chars, or 20
                 // fields of 2.
@@ -477,8 +477,8 @@ namespace VFD_Setup
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void SlotBox10_TextChanged(object sender, EventArgs e)
         {
-            if (nameText != SlotBox10.Text) { nameText = SlotBox10.Text; int length = (FlagTwoCheck.Checked) ? 40 : 20;
-                Encoding encoding = (FillMode == 2) ? Encoding.GetEncoding(codePage) : showHints ? Encoding.Unicode : Encoding.BigEndianUnicode;
+            if (nameText != SlotBox10.Text) { nameText = SlotBox10.Text; int length = (WideLineCheck.Checked) ? 40 : 20;
+                Encoding encoding = (digitsPerField == 2) ? Encoding.GetEncoding(codePage) : littleEndian ? Encoding.Unicode : Encoding.BigEndianUnicode;
                 // Unlike the first line, this text is cut to 20 or 40 chars, so no hex is dropped
                 // at the last field.
                 HexFieldsB[0].Text = BitConverter.ToString(encoding.GetBytes(SlotBox10.Text.PadRight(length).Substring(0,length))).Replace(StringTable.Strings.Get(292), "");
@@ -486,8 +486,8 @@ namespace VFD_Setup
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void FlagTwoCheck_CheckedChanged(object sender, EventArgs e)
-        {for (int i = 20; i < HexFieldsB.Length; i++) HexFieldsB[i].Visible = FlagTwoCheck.Checked;}
+        private void WideLineCheck_CheckedChanged(object sender, EventArgs e)
+        {for (int i = 20; i < HexFieldsB.Length; i++) HexFieldsB[i].Visible = WideLineCheck.Checked;}
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void HexField_MouseClick(object sender, MouseEventArgs e) {((TextBox)sender).SelectAll();}
@@ -495,47 +495,47 @@ namespace VFD_Setup
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void SplitHexInput(TextBox[] fields, int index)
         {
-            if (fields[index].Text.Length > FillMode) {
-                if (ProfileIndex == 0) {
-                    // ProfileIndex counts the nested TextChanged events this split is about to
+            if (fields[index].Text.Length > digitsPerField) {
+                if (pendingSplitEvents == 0) {
+                    // pendingSplitEvents counts the nested TextChanged events this split is about to
                     // raise, so the handlers skip moving focus until the cascade ends. For
-                    // example, pasting 6 hex chars with FillMode 2 gives 6/2*2-2 = 4 events and
-                    // DriveIndex 2, so focus lands two fields ahead.
-                    ProfileIndex = fields[index].Text.Length / FillMode * 2 - (fields[index].Text.Length % FillMode == 0 ? 2 : 0);
+                    // example, pasting 6 hex chars with digitsPerField 2 gives 6/2*2-2 = 4 events and
+                    // focusOffset 2, so focus lands two fields ahead.
+                    pendingSplitEvents = fields[index].Text.Length / digitsPerField * 2 - (fields[index].Text.Length % digitsPerField == 0 ? 2 : 0);
                     // Capped so a long paste cannot leave the counter expecting more events than
                     // the fields can raise.
-                    ProfileIndex = ProfileIndex > fields.Length * 2 - 1 ? fields.Length * 2 - 1 : ProfileIndex;
-                    DriveIndex = ProfileIndex / 2; }
+                    pendingSplitEvents = pendingSplitEvents > fields.Length * 2 - 1 ? fields.Length * 2 - 1 : pendingSplitEvents;
+                    focusOffset = pendingSplitEvents / 2; }
                 bool allHex = true;
-                // Only the first FillMode chars are checked. A non-hex unit is replaced by a fixed
+                // Only the first digitsPerField chars are checked. A non-hex unit is replaced by a fixed
                 // string rather than rejected.
-                for (int i = 0; i < FillMode; i++) { if (!Uri.IsHexDigit(fields[index].Text[i])) allHex = false; }
+                for (int i = 0; i < digitsPerField; i++) { if (!Uri.IsHexDigit(fields[index].Text[i])) allHex = false; }
 
-                if (FillMode == 4) {
+                if (digitsPerField == 4) {
                     string input = fields[index].Text;
-                    // With showHints the text came from little-endian UTF-16, so the two bytes are
+                    // With littleEndian the text came from little-endian UTF-16, so the two bytes are
                     // swapped for display. For example, "41004200" becomes "0041".
-                    if (allHex) fields[index].Text = (input.Length >= 8 && showHints) ? input.Substring(2, 2) + input.Substring(0, 2) : input.Substring(0, 4);
+                    if (allHex) fields[index].Text = (input.Length >= 8 && littleEndian) ? input.Substring(2, 2) + input.Substring(0, 2) : input.Substring(0, 4);
                     else fields[index].Text = StringTable.Strings.Get(390);
                     if (index + 1 < fields.Length) {
                         // The remainder is byte-swapped only when exactly one more unit follows.
                         // Longer remainders pass through unchanged and are split again in the next
                         // field.
-                        string rest = (input.Length == 8 && showHints) ? input.Substring(6, 2) + input.Substring(4, 2) : input.Substring(4, input.Length - 4);
+                        string rest = (input.Length == 8 && littleEndian) ? input.Substring(6, 2) + input.Substring(4, 2) : input.Substring(4, input.Length - 4);
                         // If the next field already holds the remainder, assigning it raises no
                         // TextChanged, so the count is lowered by hand to keep it balanced.
-                        if (fields[index + 1].Text == rest) ProfileIndex--; else fields[index + 1].Text = rest;
+                        if (fields[index + 1].Text == rest) pendingSplitEvents--; else fields[index + 1].Text = rest;
                     }
-                    else { ProfileIndex = 0; DriveIndex = 0; }
+                    else { pendingSplitEvents = 0; focusOffset = 0; }
                 }
-                else if (FillMode == 2) {
+                else if (digitsPerField == 2) {
                     string input = fields[index].Text;
                     fields[index].Text = (allHex) ? input.Substring(0, 2) : StringTable.Strings.Get(270);
                     if (index + 1 < fields.Length) {
                         string rest = input.Substring(2, input.Length - 2);
-                        if (fields[index + 1].Text == rest) ProfileIndex--; else fields[index + 1].Text = rest;
+                        if (fields[index + 1].Text == rest) pendingSplitEvents--; else fields[index + 1].Text = rest;
                     }
-                    else { ProfileIndex = 0; DriveIndex = 0; }
+                    else { pendingSplitEvents = 0; focusOffset = 0; }
                 }
             }
         }

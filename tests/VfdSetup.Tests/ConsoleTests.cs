@@ -42,14 +42,14 @@ namespace VfdSetup.Tests
             Form1 form = harness.Open();
             harness.Run(() =>
             {
-                form.ReadButton.PerformClick();
+                form.consoleTabButton.PerformClick();
                 form.detailBox.Text = "0x1d, 0x49, 0x01";
-                form.w9ELBmAwly.PerformClick();
+                form.convertButton.PerformClick();
                 Assert.Equal("1D 49 01", form.detailBox.Text);
                 Assert.Equal("Inserted Bytes: 1D 49 01\r\nEdited Bytes: 56 46 44 32 30 32 39\r\nUnicode: VFD2029\r\n\r\n", form.logTextBox.Text);
                 form.clearLogButton.PerformClick();
                 Assert.Equal("", form.logTextBox.Text);
-                form.compressCheck.Checked = true;
+                form.textModeCheck.Checked = true;
                 form.detailBox.Text = "AB";
                 Harness.Call(form, "HandleEnterKey", form.detailBox, new KeyEventArgs(Keys.Enter));
                 Assert.Equal("Inserted Bytes: 41 42\r\nUnicode: AB\r\n", form.logTextBox.Text);
@@ -64,23 +64,23 @@ namespace VfdSetup.Tests
             harness.Identity("modelid=0x410D");
             harness.Run(() =>
             {
-                form.ReadButton.PerformClick();
+                form.consoleTabButton.PerformClick();
                 form.detailBox.Text = "x1";
-                form.w9ELBmAwly.PerformClick();
+                form.convertButton.PerformClick();
                 Assert.Equal("1", form.detailBox.Text);
                 Assert.Equal("", form.logTextBox.Text);
                 form.detailBox.Text = "1D4901";
-                form.w9ELBmAwly.PerformClick();
+                form.convertButton.PerformClick();
                 Assert.Contains("Unicode: A?\r\n", form.logTextBox.Text);
-                form.compressCheck.Checked = true;
+                form.textModeCheck.Checked = true;
                 form.codePageTextBox.Text = "99999";
                 form.detailBox.Text = "\u00e9";
                 form.clearLogButton.PerformClick();
-                form.w9ELBmAwly.PerformClick();
+                form.convertButton.PerformClick();
                 Assert.StartsWith("Inserted Bytes: 82\r\n", form.logTextBox.Text);
                 form.codePageTextBox.Text = "";
                 form.clearLogButton.PerformClick();
-                form.w9ELBmAwly.PerformClick();
+                form.convertButton.PerformClick();
                 Assert.StartsWith("Inserted Bytes: 82\r\n", form.logTextBox.Text);
                 form.Dispose();
             });

@@ -46,8 +46,8 @@ namespace VfdSetup.Tests
                 Harness.Call(form, "SplitHexInput", fields, 0);
                 Assert.Equal(new[] { "41", "4243", "" }, fields.Take(3).Select(f => f.Text));
                 // Four more TextChanged events are due before focus moves two fields on.
-                Assert.Equal(4, Harness.Field<int>(form, "ProfileIndex"));
-                Assert.Equal(2, Harness.Field<int>(form, "DriveIndex"));
+                Assert.Equal(4, Harness.Field<int>(form, "pendingSplitEvents"));
+                Assert.Equal(2, Harness.Field<int>(form, "focusOffset"));
                 Harness.Call(form, "SplitHexInput", fields, 1);
                 Assert.Equal(new[] { "41", "42", "43" }, fields.Take(3).Select(f => f.Text));
                 // A field that is not hex is replaced; the last field keeps no rest.
@@ -58,7 +58,7 @@ namespace VfdSetup.Tests
                 fields[39].Text = "4142";
                 Harness.Call(form, "SplitHexInput", fields, 39);
                 Assert.Equal("41", fields[39].Text);
-                Assert.Equal(0, Harness.Field<int>(form, "ProfileIndex"));
+                Assert.Equal(0, Harness.Field<int>(form, "pendingSplitEvents"));
                 form.Dispose();
             });
         }
@@ -71,7 +71,7 @@ namespace VfdSetup.Tests
             {
                 form.mainTabs.SelectedIndex = 2;
                 Assert.False(form.HexFieldsB[20].Visible);
-                form.FlagTwoCheck.Checked = true;
+                form.WideLineCheck.Checked = true;
                 Assert.True(form.HexFieldsB[39].Visible);
                 TextBox[] fields = Fields(Enumerable.Repeat("41", 40).ToArray());
                 Assert.Equal(new string('A', 20), Harness.Call(form, "ReadEncodedFields", fields, false));
@@ -100,14 +100,14 @@ namespace VfdSetup.Tests
                 Assert.Equal("932", form.debugBox.Text);
                 // This item takes the page from the name list.
                 form.CodePageCombo.SelectedItem = Strings.Get(264);
-                form.ListCombo.SelectedItem = "PC866";
+                form.CodePageNameCombo.SelectedItem = "PC866";
                 Assert.Equal("866", form.debugBox.Text);
-                form.ListCombo.SelectedIndex = form.ListCombo.Items.Add("PC99999");
+                form.CodePageNameCombo.SelectedIndex = form.CodePageNameCombo.Items.Add("PC99999");
                 Assert.Equal("437", form.debugBox.Text);
                 // Model 0, once detected, always uses 437.
                 Harness.SetField(form, "DeviceMode", 1);
                 form.ModelCombo.SelectedItem = Strings.Get(0);
-                form.ListCombo.SelectedItem = "PC850";
+                form.CodePageNameCombo.SelectedItem = "PC850";
                 Assert.Equal("437", form.debugBox.Text);
                 form.Dispose();
             });
@@ -119,21 +119,21 @@ namespace VfdSetup.Tests
             Form1 form = harness.Open();
             harness.Run(() =>
             {
-                form.tabButton6.PerformClick();
-                Assert.False(form.debugRunButton.Visible);
+                form.productTabButton.PerformClick();
+                Assert.False(form.modeButton.Visible);
                 form.HexFieldsA[0].Text = Strings.Get(16288);
-                Assert.True(form.debugRunButton.Visible);
-                form.debugRunButton.PerformClick();
-                Assert.Equal(Strings.Get(18618), form.debugRunButton.Text);
-                Assert.Equal(Strings.Get(18706), form.formatButton.Text);
+                Assert.True(form.modeButton.Visible);
+                form.modeButton.PerformClick();
+                Assert.Equal(Strings.Get(18618), form.modeButton.Text);
+                Assert.Equal(Strings.Get(18706), form.flashButton.Text);
                 Assert.True(form.profileCombo.Visible);
                 Assert.False(form.driveCombo.Visible);
-                form.finishButton.PerformClick();
-                Assert.False(form.cancelButton.Visible);
-                form.tabButton6.PerformClick();
-                form.debugRunButton.PerformClick();
-                Assert.Equal("LP Server XE", form.debugRunButton.Text);
-                Assert.Equal(Strings.Get(18910), form.cancelButton.Text);
+                form.firmwareTabButton.PerformClick();
+                Assert.False(form.bootImagesButton.Visible);
+                form.productTabButton.PerformClick();
+                form.modeButton.PerformClick();
+                Assert.Equal("LP Server XE", form.modeButton.Text);
+                Assert.Equal(Strings.Get(18910), form.bootImagesButton.Text);
                 Assert.True(form.driveCombo.Visible);
                 form.Dispose();
             });

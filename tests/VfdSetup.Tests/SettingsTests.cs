@@ -41,10 +41,10 @@ namespace VfdSetup.Tests
                 Assert.Equal(3, Harness.Field<int>(form, "DeviceMode"));
                 Assert.Equal(Strings.Get(56), form.ModelCombo.SelectedItem);
                 Assert.Equal(new object[] { "Down", "A", "PC852", "850", "Bright", "4 s" },
-                    new[] { form.OrientationCombo, form.ItemsTwoCombo, form.ListCombo, form.CodePageCombo, form.DisplayCombo, form.IntervalCombo }.Select(c => c.SelectedItem));
+                    new[] { form.OrientationCombo, form.ItemsTwoCombo, form.CodePageNameCombo, form.CodePageCombo, form.DisplayCombo, form.IntervalCombo }.Select(c => c.SelectedItem));
                 Assert.Equal("850", form.debugBox.Text);
                 Assert.True(form.FlagOneCheck.Checked);
-                Assert.False(form.FlagTwoCheck.Checked);
+                Assert.False(form.WideLineCheck.Checked);
                 Assert.Equal("4C", form.HexFieldsA[0].Text);
                 Assert.Equal("4D", form.HexFieldsB[0].Text);
                 form.Dispose();

@@ -23,7 +23,7 @@ namespace VfdSetup.Tests
                 Assert.Contains(form.portBox.Items.Cast<string>(), p => p.StartsWith("COM" + Harness.Port + " "));
                 Assert.Equal(new[] { 0, 42, 56, 70, 86, 102, 1052 }.Select(Strings.Get), form.ModelCombo.Items.Cast<string>());
                 Assert.True(form.baudRateBox.Items.Count >= 3);
-                foreach (ComboBox list in new[] { form.OrientationCombo, form.ItemsTwoCombo, form.ListCombo, form.CodePageCombo, form.DisplayCombo, form.IntervalCombo })
+                foreach (ComboBox list in new[] { form.OrientationCombo, form.ItemsTwoCombo, form.CodePageNameCombo, form.CodePageCombo, form.DisplayCombo, form.IntervalCombo })
                     Assert.Equal(0, list.SelectedIndex);
                 Assert.Equal(20, form.HexFieldsA.Length);
                 Assert.Equal(40, form.HexFieldsB.Length);
@@ -64,10 +64,10 @@ namespace VfdSetup.Tests
             harness.Run(() =>
             {
                 Assert.False(form.baudRateBox.Enabled);
-                form.finishButton.PerformClick();
+                form.firmwareTabButton.PerformClick();
                 Assert.Equal(3, form.mainTabs.SelectedIndex);
                 Assert.True(form.baudRateBox.Enabled);
-                form.scanButton.PerformClick();
+                form.messageTabButton.PerformClick();
                 Assert.Equal(2, form.mainTabs.SelectedIndex);
                 Assert.False(form.baudRateBox.Enabled);
                 form.Dispose();

@@ -38,9 +38,9 @@ namespace VfdSetup.Tests
             {
                 form.ModelCombo.SelectedItem = Strings.Get(model);
                 Harness.SetField(form, "DeviceMode", mode);
-                form.finishButton.PerformClick();
+                form.firmwareTabButton.PerformClick();
                 form.filePathBox.Text = Path.Combine(harness.Folder, "image.bin");
-                form.formatButton.PerformClick();
+                form.flashButton.PerformClick();
             });
             return harness.Dialogs - dialogs;
         }
@@ -107,8 +107,8 @@ namespace VfdSetup.Tests
             int dialogs = harness.Dialogs;
             harness.Run(() =>
             {
-                form.finishButton.PerformClick();
-                form.cancelButton.PerformClick();
+                form.firmwareTabButton.PerformClick();
+                form.bootImagesButton.PerformClick();
                 form.Dispose();
             });
             Assert.Equal(dialogs, harness.Dialogs);
@@ -126,8 +126,8 @@ namespace VfdSetup.Tests
             int dialogs = harness.Dialogs;
             harness.Run(() =>
             {
-                form.finishButton.PerformClick();
-                form.chooseButton.PerformClick();
+                form.firmwareTabButton.PerformClick();
+                form.flashImageButton.PerformClick();
                 form.Dispose();
             });
             Assert.Equal(dialogs, harness.Dialogs);
