@@ -30,11 +30,11 @@ namespace DeviceFirmware
         {
             // Takes only the characters char.IsNumber accepts and skips the rest, so "a1b2" gives
             // 12 and a string with no digits gives 0. A null argument throws.
-            int ioint = 0;
+            int number = 0;
             for (int i = 0; i < value.Length; i++)
                 if (char.IsNumber(value[i]))
-                    ioint = ioint * 10 + value[i] - '0';
-            return ioint;
+                    number = number * 10 + value[i] - '0';
+            return number;
         }
 
 
@@ -312,7 +312,7 @@ namespace DeviceFirmware
 
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static bool IsLeftToRightCodePoint(int Char)
+        public static bool IsRightToLeftCodePoint(int Char)
         {
             // Returns true for the Hebrew, Arabic, Syriac, Thaana, NKo, Samaritan and Mandaic
             // ranges, U+200F, and the related presentation forms. It also covers supplementary
@@ -365,10 +365,10 @@ namespace DeviceFirmware
 
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static bool IsNonThaiCodePoint(int Char)
+        public static bool IsNonSpacingMark(int Char)
         {
             // The Thai combining vowels and tone marks and the Hebrew points return true. U+05C0
-            // is also in the set tested by IsLeftToRightCodePoint.
+            // is also in the set tested by IsRightToLeftCodePoint.
             if (Char == 0x0E31) return true;
             if (Char >= 0x0E34 && Char <= 0x0E3A) return true;
             if (Char >= 0x0E47 && Char <= 0x0E4E) return true;
@@ -501,13 +501,12 @@ namespace DeviceFirmware
 
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static bool ProgramFirmwareLarge(byte[] arr与Flash等长, SerialPortConnection _PCmd, int COM, int iERROR_COM_Baudrate, ref int progress)
+        public static bool ProgramFirmwareLarge(byte[] image, SerialPortConnection _PCmd, int portNumber, int baudRate, ref int progress)
         {
-            // Every frame is a command byte followed by 0x55 0xAA. In ProgramFirmwareSmall the
-            // same variable names hold different frames, so compare the bytes, not the names.
-            byte[] add17745 = new byte[3] { 2, 0x55, 0xAA };
-            byte[] add17900 = new byte[3] { 0, 0x55, 0xAA };
-            byte[] add17750 = new byte[3] { 5, 0x55, 0xAA };
+            // Every frame is a command byte followed by 0x55 0xAA.
+            byte[] probeFrame = new byte[3] { 2, 0x55, 0xAA };
+            byte[] downloadFrame = new byte[3] { 0, 0x55, 0xAA };
+            byte[] finishFrame = new byte[3] { 5, 0x55, 0xAA };
 
             byte[] askDownload = { 29, 0x49, 0x80, 0x4c, 0x41, 0x42, 0x41, 0x55, 0x4c, 0x41, 0x42, 0x41, 0x55 };
 
@@ -518,23 +517,23 @@ namespace DeviceFirmware
                 progress = -2;
 
 
-                bool ifsccess = true;
+                bool success = true;
 
                 // The first probe is at 115200. If the module answers the command-2 frame, it is
                 // taken to be in download mode already and the reset steps are skipped.
-                if (_PCmd.OpenComPort(COM, 115200))
+                if (_PCmd.OpenComPort(portNumber, 115200))
                 {
 
                     _PCmd.ClearInputBuffer();
 
-                    if (_PCmd.VerifyAcknowledgement(add17745, 0xaa, 1) == false)                         //重启串口 
+                    if (_PCmd.VerifyAcknowledgement(probeFrame, 0xaa, 1) == false)                         //重启串口 
                     {
 
                         _PCmd.ClosePort();
 
                         // Otherwise the reset command is sent at the caller's baud rate, then the
                         // port is reopened at 115200.
-                        _PCmd.OpenComPort(COM, iERROR_COM_Baudrate); //新增后续背景切换波特率
+                        _PCmd.OpenComPort(portNumber, baudRate); //新增后续背景切换波特率
 
                         _PCmd.WriteWithPacing(HexToBytes(StringTable.Strings.MwmSNmDeu1(18016)), false);
 
@@ -542,17 +541,17 @@ namespace DeviceFirmware
 
                         // This is an assignment, not a comparison: the request's result becomes
                         // the success flag, and a failed request leaves it false.
-                        if (ifsccess = _PCmd.VerifyAcknowledgement(askDownload, 0xaa, 1))                              ////REST命令
+                        if (success = _PCmd.VerifyAcknowledgement(askDownload, 0xaa, 1))                              ////REST命令
                         {
                             _PCmd.ClosePort();                                            ////关闭串口,change baudrate to 115200
 
-                            _PCmd.OpenComPort(COM, 115200);
+                            _PCmd.OpenComPort(portNumber, 115200);
 
                             // Gives the module time to restart before the command-2 frame is sent
                             // again.
                             Thread.Sleep(2000);
 
-                            ifsccess = _PCmd.VerifyAcknowledgement(add17745, 0xaa, 1);
+                            success = _PCmd.VerifyAcknowledgement(probeFrame, 0xaa, 1);
 
                         }
 
@@ -562,8 +561,8 @@ namespace DeviceFirmware
 
                     // Short-circuits, so the command-0 frame is only sent while every earlier step
                     // has succeeded, and no page is sent after a failed step.
-                    ifsccess = ifsccess && _PCmd.VerifyAcknowledgement(add17900, 0xaa, 5);
-                    if (ifsccess == false)
+                    success = success && _PCmd.VerifyAcknowledgement(downloadFrame, 0xaa, 5);
+                    if (success == false)
                         return false;
 
                     // Frame layout: 3 header bytes, a 24-bit big-endian address, then 256 data
@@ -589,7 +588,7 @@ namespace DeviceFirmware
                         {
                             // The source array must hold at least 0x80000 (524288) bytes, or this
                             // index throws.
-                            ArrayToSend[j + 6] = arr与Flash等长[(0x80000 - (0x100 * (i + 1))) + j];
+                            ArrayToSend[j + 6] = image[(0x80000 - (0x100 * (i + 1))) + j];
                         }
 
                         int iCounter = 0;
@@ -612,7 +611,7 @@ namespace DeviceFirmware
 
                     }
 
-                    if (_PCmd.VerifyAcknowledgement(add17750, 0xaa, 1) == false)
+                    if (_PCmd.VerifyAcknowledgement(finishFrame, 0xaa, 1) == false)
                         return false;
 
                     return true;
@@ -634,25 +633,25 @@ namespace DeviceFirmware
 
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static bool ProgramFirmwareSmall(byte[] arr与Flash等长, SerialPortConnection _PCmd, int COM, int iERROR_COM_Baudrate, ref int progress)
+        public static bool ProgramFirmwareSmall(byte[] image, SerialPortConnection _PCmd, int portNumber, int baudRate, ref int progress)
         {
-            byte[] add17750 = new byte[3] { 2, 0x55, 0xAA };
-            byte[] add17900 = new byte[3] { 0, 0x55, 0xAA };
-            byte[] addFinish = new byte[3] { 5, 0x55, 0xAA };
+            byte[] probeFrame = new byte[3] { 2, 0x55, 0xAA };
+            byte[] downloadFrame = new byte[3] { 0, 0x55, 0xAA };
+            byte[] finishFrame = new byte[3] { 5, 0x55, 0xAA };
             byte[] bAskDownload = new byte[12] { 27, 0xEA, 0x4C, 0x41, 0x42, 0x41, 0x55, 0x4C, 0x41, 0x42, 0x41, 0x55 };
 
             try
             {
                 progress = -2;
 
-                bool ifsccess = true;
+                bool success = true;
                 // Unlike the large routine, every step here runs at the caller's baud rate, with
                 // no switch to 115200.
-                if (_PCmd.OpenComPort(COM, iERROR_COM_Baudrate))
+                if (_PCmd.OpenComPort(portNumber, baudRate))
                 {
                     _PCmd.ClearInputBuffer();
 
-                    if (_PCmd.VerifyAcknowledgement(add17750, 0xaa, 1) == false)
+                    if (_PCmd.VerifyAcknowledgement(probeFrame, 0xaa, 1) == false)
                     {
                         _PCmd.WriteWithPacing(bAskDownload, false);     //REST命令
 
@@ -660,13 +659,13 @@ namespace DeviceFirmware
                         // again.
                         Thread.Sleep(1000);
 
-                        ifsccess = _PCmd.VerifyAcknowledgement(add17750, 0xaa, 1);
+                        success = _PCmd.VerifyAcknowledgement(probeFrame, 0xaa, 1);
                     }
 
                     progress = -1;
 
-                    ifsccess = ifsccess && _PCmd.VerifyAcknowledgement(add17900, 0xaa, 1);
-                    if (ifsccess == false)
+                    success = success && _PCmd.VerifyAcknowledgement(downloadFrame, 0xaa, 1);
+                    if (success == false)
                         return false;
 
                     byte[] ArrayToSend = new byte[262];
@@ -689,7 +688,7 @@ namespace DeviceFirmware
                         for (int j = 0; j < 0x100; j++)
                         {
                             // The source array must hold at least 65536 bytes.
-                            ArrayToSend[j + 6] = arr与Flash等长[65536 - 0x100 * (i + 1) + j];
+                            ArrayToSend[j + 6] = image[65536 - 0x100 * (i + 1) + j];
                         }
 
                         int iCounter = 0;
@@ -709,7 +708,7 @@ namespace DeviceFirmware
 
                     }
 
-                    return _PCmd.VerifyAcknowledgement(addFinish, 0xaa, 1);
+                    return _PCmd.VerifyAcknowledgement(finishFrame, 0xaa, 1);
                 }
             }
             finally
@@ -725,15 +724,15 @@ namespace DeviceFirmware
 
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static bool ProgramFirmwareBootloader(byte[] arr与Flash等长, SerialPortConnection _PCmd, int COM, int iERROR_COM_Baudrate, ref int progress)
+        public static bool ProgramFirmwareBootloader(byte[] image, SerialPortConnection _PCmd, int portNumber, int baudRate, ref int progress)
         {
             // The reset frame is sent only when the module does not answer the first probe at
             // 19200.
-            byte[] OrderToReset_ = new byte[17] { 0x1B, 0xCC, 0xDD, 0x4C, 0x41, 0x42, 0x41, 0x55, 0x4C, 0x41, 0x42, 0x41, 0x55, 5, 6, 7, 8 };
+            byte[] resetFrame = new byte[17] { 0x1B, 0xCC, 0xDD, 0x4C, 0x41, 0x42, 0x41, 0x55, 0x4C, 0x41, 0x42, 0x41, 0x55, 5, 6, 7, 8 };
 
             byte[] bComp = new byte[1];
-            byte[] arrRead = new byte[2] { 0x55, 0xAA };
-            byte[] arrASKdLoad = new byte[3] { 0, 0x55, 0xAA };
+            byte[] probeFrame = new byte[2] { 0x55, 0xAA };
+            byte[] downloadFrame = new byte[3] { 0, 0x55, 0xAA };
 
             // Frame layout: 5 header bytes, 512 data bytes and a trailing 0x55 0xAA (5 + 512 + 2 =
             // 519). Bytes 1–2 hold the page's start offset big-endian (0xFA00 = 64000), and byte 3
@@ -752,10 +751,10 @@ namespace DeviceFirmware
 
                 progress = -2;
 
-                if (!_PCmd.OpenComPort(COM, 19200))
+                if (!_PCmd.OpenComPort(portNumber, 19200))
                     return false;
 
-                _PCmd.WriteWithPacing(arrRead, false);
+                _PCmd.WriteWithPacing(probeFrame, false);
 
                 _PCmd.ReadWithTimeout(ref bComp, 1, 500);
 
@@ -766,11 +765,11 @@ namespace DeviceFirmware
 
                     _PCmd.ClosePort();
 
-                    if (!_PCmd.OpenComPort(COM, iERROR_COM_Baudrate))
+                    if (!_PCmd.OpenComPort(portNumber, baudRate))
                         return false;
 
 
-                    if (!_PCmd.VerifyAcknowledgement(OrderToReset_, 9, 1))
+                    if (!_PCmd.VerifyAcknowledgement(resetFrame, 9, 1))
                         return false;
 
                     _PCmd.WriteWithPacing(HexToBytes(StringTable.Strings.MwmSNmDeu1(298)), false);     //REST命令
@@ -782,7 +781,7 @@ namespace DeviceFirmware
                     Thread.Sleep(3000);
 
 
-                    if (!_PCmd.OpenComPort(COM, 19200))
+                    if (!_PCmd.OpenComPort(portNumber, 19200))
                         return false;
 
 
@@ -800,7 +799,7 @@ namespace DeviceFirmware
 
                     if (bComp[0] == 0x55)
                     {
-                        _PCmd.WriteWithPacing(arrASKdLoad, false);
+                        _PCmd.WriteWithPacing(downloadFrame, false);
 
 
                         _PCmd.WaitForBytes(1, 5000);
@@ -821,17 +820,17 @@ namespace DeviceFirmware
 
                 }
 
-                int iDLoadPosi_ = 64000;
+                int offset = 64000;
 
                 // 126 pages, indices 0..125, sent from offset 64000 down to 64000 - 125 * 512 = 0.
                 // The array must therefore hold at least 64512 bytes.
-                for (int iPageIndex_ = 0; iPageIndex_ <= 125; iPageIndex_++)
+                for (int page = 0; page <= 125; page++)
                 {
 
                     for (int i = 0; i < 512; i++)
                     {
 
-                        arrSend[i + 5] = arr与Flash等长[iDLoadPosi_ + i];
+                        arrSend[i + 5] = image[offset + i];
                     }
                     // There is no per-page retry here: a single failed page ends the download.
                     if (!_PCmd.VerifyAcknowledgement(arrSend, 0xaa, 1))
@@ -843,9 +842,9 @@ namespace DeviceFirmware
                     // The offset and header bytes are only stepped between pages. After the last
                     // page, sent at offset 0, they are not needed; without the guard byte 1 would
                     // wrap from 0 to 0xFE.
-                    if (iPageIndex_ < 125)
+                    if (page < 125)
                     {
-                        iDLoadPosi_ -= 512;
+                        offset -= 512;
                         // Stepping bytes 1 and 3 down by 2 follows the 512-byte step in offset:
                         // 0xFA00 becomes 0xF800.
                         arrSend[1] -= 2;// 0xFA;
@@ -855,7 +854,7 @@ namespace DeviceFirmware
 
                     // Unlike the other two routines, this reaches 100 on the last page (125 * 100
                     // / 125).
-                    progress = iPageIndex_ * 100 / 125;
+                    progress = page * 100 / 125;
                     Application.DoEvents();
 
                 }
