@@ -47,22 +47,22 @@ namespace VFD_Setup
 
                 logTextBox.AppendText("Inserted Bytes: " + detailBox.Text + "\r\n");
 
-                byte[] CRC = RunCommand(detailBox.Text, 1);
+                byte[] reply = RunCommand(detailBox.Text, 1);
 
-                if (CRC.Length > 0)
+                if (reply.Length > 0)
                 {
-                    string Escaped = BitConverter.ToString(CRC).Replace("-", " ");
-                    logTextBox.AppendText("Edited Bytes: " + Escaped + "\r\n");
+                    string replyHex = BitConverter.ToString(reply).Replace("-", " ");
+                    logTextBox.AppendText("Edited Bytes: " + replyHex + "\r\n");
 
-                    string Unicode = "";
-                    for (i = 0; i < CRC.Length; i++)
+                    string replyText = "";
+                    for (i = 0; i < reply.Length; i++)
                     {
                         // Bytes up to 0x20, space included, print as "?". ASCII decoding also
                         // yields "?" for bytes above 0x7F.
-                        Unicode += (CRC[i] > 0x20) ?
-                            Encoding.ASCII.GetString(CRC, i, 1) : "?";
+                        replyText += (reply[i] > 0x20) ?
+                            Encoding.ASCII.GetString(reply, i, 1) : "?";
                     }
-                    logTextBox.AppendText("Unicode: " + Unicode + "\r\n");
+                    logTextBox.AppendText("Unicode: " + replyText + "\r\n");
                 }
                 logTextBox.AppendText("\r\n");
             }
@@ -75,7 +75,7 @@ namespace VFD_Setup
                 try
                 {
                     if (CP == 0) CP = 437;
-                    Encoding MyEncoding = Encoding.GetEncoding(CP);
+                    Encoding.GetEncoding(CP);
                 }
                 catch
                 {
@@ -99,7 +99,7 @@ namespace VFD_Setup
 
         private void HandleEnterKey(object sender, KeyEventArgs e)
         {
-            if (e.KeyValue == 13)
+            if (e.KeyCode == Keys.Enter)
             {
                 // Enter acts only while convertButton is enabled. Handled keeps the key from reaching
                 // the box.
@@ -177,8 +177,7 @@ namespace VFD_Setup
                 if (Split[0] != "")
                 {
                     client.WriteWithPacing(ESC[0], false);
-                    byte[] rxBase = Encoding.ASCII.GetBytes(Split[0]);
-                    client.WriteWithPacing(rxBase, false);
+                    client.WriteWithPacing(Encoding.ASCII.GetBytes(Split[0]), false);
                     // Each field is sent as command, ASCII text, then 8A 8C. The unit must answer
                     // 0xAA, and any other reply or error aborts the remaining fields.
                     client.WriteWithPacing(FirmwareHelpers.HexToBytes("8A,8C"), false);
@@ -189,8 +188,7 @@ namespace VFD_Setup
                 if (Split[1] != "")
                 {
                     client.WriteWithPacing(ESC[1], false);
-                    byte[] rxGRP = Encoding.ASCII.GetBytes(Split[1]);
-                    client.WriteWithPacing(rxGRP, false);
+                    client.WriteWithPacing(Encoding.ASCII.GetBytes(Split[1]), false);
                     client.WriteWithPacing(FirmwareHelpers.HexToBytes("8A,8C"), false);
                     if (client.ReadBytes(1, 500)[0] != 0xAA)
                         throw new Exception("Base address failed");
@@ -258,7 +256,7 @@ namespace VFD_Setup
 
         private void HandleSendKeyDown(object sender, KeyEventArgs e)
         {
-            if (e.KeyValue == 13) OnButtonClick(sendButton, null);
+            if (e.KeyCode == Keys.Enter) OnButtonClick(sendButton, null);
         }
 
         private void ToggleMode(object sender, EventArgs e)
