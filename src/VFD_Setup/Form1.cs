@@ -1,10 +1,7 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using System.Windows.Forms;
-using System.IO.Ports;
-using System.Management;
 using System.Runtime.CompilerServices;
 using DeviceFirmware;
 using PrinterCommands;
@@ -158,7 +155,7 @@ namespace VFD_Setup
                 if (portBox.SelectedItem.ToString().Contains(StringTable.Strings.Get(15982))) text = (portBox.SelectedItem.ToString().Contains(StringTable.Strings.Get(15992))) ? StringTable.Strings.Get(0) :
                                      StringTable.Strings.Get(70);
             else
-            if ((text.Contains(StringTable.Strings.Get(16000)) | text.Contains(StringTable.Strings.Get(16010))) | text.Contains(StringTable.Strings.Get(16020)))  text = (text.Contains(StringTable.Strings.Get(15992))) ? StringTable.Strings.Get(56) :
+            if (text.Contains(StringTable.Strings.Get(16000)) || text.Contains(StringTable.Strings.Get(16010)) || text.Contains(StringTable.Strings.Get(16020)))  text = (text.Contains(StringTable.Strings.Get(15992))) ? StringTable.Strings.Get(56) :
                                                                                                                                                                                                   StringTable.Strings.Get(102);
             for (int i = 0; i < keywords.Length; i++) if (text.Contains(keywords[i])) ModelCombo.SelectedIndex = i;
         }
@@ -214,8 +211,8 @@ namespace VFD_Setup
             {
                 // Controls stay disabled while the settings load.
                 AllEnabled(false);
-                string content = System.IO.File.ReadAllText(dialog.FileName);
-                if (!LoadSettings(content, "")) System.Windows.Forms.MessageBox.Show(StringTable.Strings.Get(16228));
+                string content = File.ReadAllText(dialog.FileName);
+                if (!LoadSettings(content, "")) MessageBox.Show(StringTable.Strings.Get(16228));
                 AllEnabled(true);
             }
         }
@@ -281,8 +278,8 @@ namespace VFD_Setup
                 DisplayCombo.SelectedIndex = Convert.ToInt32(values[6]);
                 IntervalCombo.SelectedIndex = Convert.ToInt32(values[7]);
                 // Only an exact match to the checked string counts as checked.
-                FlagOneCheck.Checked = (values[8] == StringTable.Strings.Get(16126)) ? true : false;
-                WideLineCheck.Checked = (values[9] == StringTable.Strings.Get(16134)) ? true : false;
+                FlagOneCheck.Checked = values[8] == StringTable.Strings.Get(16126);
+                WideLineCheck.Checked = values[9] == StringTable.Strings.Get(16134);
                 // Blanking the boxes and calling the handlers resets displayText and nameText.
                 // That way the hex fields are rebuilt even when the loaded text equals the cached
                 // text.
@@ -312,8 +309,7 @@ namespace VFD_Setup
                 string portNumber = portBox.Text.Substring(0, portBox.Text.IndexOf(' '));
                 port.OpenComPort(FirmwareHelpers.ParseDigits(portNumber), FirmwareHelpers.ParseDigits(baudRateBox.Text));
                 port.ClearInputBuffer();
-                TextBox box1 = SlotBox1, box2 = SlotBox2, box3 = SlotBox3, box4 = SlotBox4, box5 = SlotBox5, box6 = SlotBox6, box7 = SlotBox7;
-                SlotBox8.Text = box7.Text = box6.Text = box5.Text = box4.Text = box3.Text = box2.Text = box1.Text = "";
+                SlotBox8.Text = SlotBox7.Text = SlotBox6.Text = SlotBox5.Text = SlotBox4.Text = SlotBox3.Text = SlotBox2.Text = SlotBox1.Text = "";
                 port.WriteWithPacing(PrinterCommandTable.ModelIdQuery, false);
                 if (port.WaitForBytes(1, 300)) SlotBox1.Text = BytesToText(port.ReadUntilIdle(0, 999), false, 0);
                 else {
@@ -347,13 +343,12 @@ namespace VFD_Setup
                     if (SlotBox4.Text == StringTable.Strings.Get(16254)) DeviceMode = 2;
                     else DeviceMode = 1;
                     // The prefix is tested only when the text is longer than two chars.
-                    if (((SlotBox4.Text.Length > 2) ? (SlotBox4.Text.Substring(0, 2) == StringTable.Strings.Get(15992)) : false) ||
+                    if ((SlotBox4.Text.Length > 2 && SlotBox4.Text.Substring(0, 2) == StringTable.Strings.Get(15992)) ||
                       (FirmwareHelpers.ParseDigits(SlotBox4.Text) == 0)) {
                         port.WriteWithPacing(PrinterCommandTable.SerialNumberQuery, false);
                         SlotBox6.Text = BytesToText(port.ReadUntilIdle(0, 999), false, 0);
                         int serialNumber = FirmwareHelpers.ParseDigits(SlotBox6.Text);
-                        // 0x1e14 is 7700.
-                        if (serialNumber == 0x1e14) DeviceMode = 3;
+                        if (serialNumber == 7700) DeviceMode = 3;
                         else if (SlotBox4.Text.Contains(StringTable.Strings.Get(42))) {
                             DeviceMode = 1;
                             // Assigning and restoring the text raises TextChanged twice; the box
@@ -401,7 +396,7 @@ namespace VFD_Setup
                     if (ModelCombo.SelectedItem.ToString() == StringTable.Strings.Get(0) && DeviceMode > 0) codePage = 437;
                     // Called only to check that the code page is supported; if not, the catch
                     // falls back to 437.
-                    Encoding encoding = Encoding.GetEncoding(codePage);
+                    Encoding.GetEncoding(codePage);
                 }
                 catch { codePage = 437; }
                 debugBox.Text = codePage.ToString();
@@ -422,7 +417,7 @@ namespace VFD_Setup
                     if (codePage == 0) codePage = FirmwareHelpers.ParseDigits(CodePageNameCombo.Text);
                     if (codePage == 0) codePage = FirmwareHelpers.GetCodePageNumber(CodePageNameCombo.Text);
                     if (codePage == 0) codePage = 437;
-                    Encoding encoding = Encoding.GetEncoding(codePage);
+                    Encoding.GetEncoding(codePage);
                 }
                 catch { codePage = 437; }
                 debugBox.Text = codePage.ToString();
