@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using System.Management;
 using Microsoft.Win32;
 using Strings = StringTable.Strings;
@@ -310,7 +309,7 @@ namespace VfdSetup.UsbRegistry
         {
             string values = "";
             string result = "";
-            string[] parts = new string[] { Strings.MwmSNmDeu1(286) };
+            string[] separators = new string[] { Strings.MwmSNmDeu1(286) };
             try
             {
                 string keyPath = Strings.MwmSNmDeu1(25212);
@@ -334,7 +333,7 @@ namespace VfdSetup.UsbRegistry
                 }
                 // Known values are read fully before the device tree is walked, because every
                 // instance is compared against all of them.
-                string[] knownValues = values.Split(parts, StringSplitOptions.RemoveEmptyEntries);
+                string[] knownValues = values.Split(separators, StringSplitOptions.RemoveEmptyEntries);
                 keyPath = Strings.MwmSNmDeu1(25426);
                 key = Registry.LocalMachine.OpenSubKey(keyPath);
                 // Open succeed
@@ -351,14 +350,10 @@ namespace VfdSetup.UsbRegistry
                         {
                             string[] instanceKeys = key.GetSubKeyNames();
                             key.Close();
-                            string[] instances = instanceKeys;
-                            foreach (string instance in instances)
+                            foreach (string instance in instanceKeys)
                             {
-                                Microsoft.Win32.RegistryKey localMachine = Registry.LocalMachine;
-                                // Reusing parts is safe here, since the separator array was last
-                                // needed in the split above.
-                                parts = new string[] { keyPath, Strings.MwmSNmDeu1(25146), deviceKey, Strings.MwmSNmDeu1(25146), instance, Strings.MwmSNmDeu1(25152) };
-                                key = localMachine.OpenSubKey(string.Concat(parts));
+                                string[] parts = new string[] { keyPath, Strings.MwmSNmDeu1(25146), deviceKey, Strings.MwmSNmDeu1(25146), instance, Strings.MwmSNmDeu1(25152) };
+                                key = Registry.LocalMachine.OpenSubKey(string.Concat(parts));
                                 // Open succeed
                                 if (key != null)
                                 {
@@ -372,13 +367,12 @@ namespace VfdSetup.UsbRegistry
                                         // for the same instance.
                                         if (deviceValue == knownValues[match])
                                         {
-                                            string previous = result;
                                             // The vendor code is taken at the fixed offset 4 of
                                             // deviceKey, but the product code is taken 4 past its
                                             // marker. Any exception here ends the whole scan,
                                             // because the only catch is outside the loops, and
                                             // returns the entries collected so far.
-                                            parts = new string[] { previous, knownValues[match], Strings.MwmSNmDeu1(25414), deviceKey.Substring(4, 4).ToLower(), Strings.MwmSNmDeu1(25420), deviceKey.Substring(deviceKey.IndexOf(Strings.MwmSNmDeu1(24172)) + 4, 4).ToLower(), Strings.MwmSNmDeu1(286) };
+                                            parts = new string[] { result, knownValues[match], Strings.MwmSNmDeu1(25414), deviceKey.Substring(4, 4).ToLower(), Strings.MwmSNmDeu1(25420), deviceKey.Substring(deviceKey.IndexOf(Strings.MwmSNmDeu1(24172)) + 4, 4).ToLower(), Strings.MwmSNmDeu1(286) };
                                             result = string.Concat(parts);
                                         }
                                         match++;
@@ -418,12 +412,10 @@ namespace VfdSetup.UsbRegistry
                             string[] instanceKeys = key.GetSubKeyNames();
                             // Closing the registry
                             key.Close();
-                            string[] instances = instanceKeys;
-                            foreach (string instance in instances)
+                            foreach (string instance in instanceKeys)
                             {
-                                Microsoft.Win32.RegistryKey localMachine = Registry.LocalMachine;
                                 string[] parts = new string[] { basePath, Strings.MwmSNmDeu1(25146), deviceKey, Strings.MwmSNmDeu1(25146), instance, Strings.MwmSNmDeu1(25152) };
-                                key = localMachine.OpenSubKey(string.Concat(parts));
+                                key = Registry.LocalMachine.OpenSubKey(string.Concat(parts));
                                 // Open succeed
                                 if (key != null)
                                 {
@@ -465,12 +457,10 @@ namespace VfdSetup.UsbRegistry
                             string[] instanceKeys = key.GetSubKeyNames();
                             // Closing the registry
                             key.Close();
-                            string[] instances = instanceKeys;
-                            foreach (string instance in instances)
+                            foreach (string instance in instanceKeys)
                             {
-                                Microsoft.Win32.RegistryKey localMachine = Registry.LocalMachine;
                                 string[] parts = new string[] { basePath, Strings.MwmSNmDeu1(25146), deviceKey, Strings.MwmSNmDeu1(25146), instance, Strings.MwmSNmDeu1(25152) };
-                                key = localMachine.OpenSubKey(string.Concat(parts));
+                                key = Registry.LocalMachine.OpenSubKey(string.Concat(parts));
                                 // Open succeed
                                 if (key != null)
                                 {
@@ -478,9 +468,8 @@ namespace VfdSetup.UsbRegistry
                                     {
                                         // Closing the registry
                                         key.Close();
-                                        Microsoft.Win32.RegistryKey machine = Registry.LocalMachine;
                                         parts = new string[] { basePath, Strings.MwmSNmDeu1(25146), deviceKey, Strings.MwmSNmDeu1(25146), instance };
-                                        key = machine.OpenSubKey(string.Concat(parts));
+                                        key = Registry.LocalMachine.OpenSubKey(string.Concat(parts));
                                         // Reads from the instance key itself, not from the subkey
                                         // whose value matched.
                                         result = (string)key.GetValue(Strings.MwmSNmDeu1(25496));
