@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO.Ports;
-using System.Management;
 using System.Windows.Forms;
 using System.Threading;
 using System.Text;

@@ -2,9 +2,6 @@ using System;
 using System.IO.Ports;
 using System.Threading;
 using System.Windows.Forms;
-using Microsoft.Win32.SafeHandles;
-using System.Management;
-using Microsoft.Win32;
 
 namespace SerialPortHelper
 {
@@ -276,8 +273,7 @@ internal	class SerialPortConnection
 			}
 			catch
 			{
-				byte[] empty = new byte[0];
-				return empty;
+				return new byte[0];
 			}
 		}
         #endregion

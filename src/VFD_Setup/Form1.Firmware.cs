@@ -3,9 +3,7 @@ using System.Windows.Forms;
 using System.IO;
 using System.Text;
 using System.Threading;
-using System.Management; 
 using VFD_Setup.Properties;
-using System.Security.Cryptography;
 using DeviceFirmware;
 using PrinterCommands;
 using SerialPortHelper;
@@ -459,7 +457,6 @@ namespace VFD_Setup
             byte[] unlockCommand = new byte[12] { 0x1b, 0xea, 0x4c, 0x41, 0x42, 0x41, 0x55, 0x4c, 0x41, 0x42, 0x41, 0x55 };
             byte[] eraseCommand = new byte[3] { 0x0, 0x9, 0x6 };
             byte[] writeCommand = new byte[3] { 0x1, 0xA, 0x7 };
-            byte[] finishCommand = new byte[3] { 0x5, 0x55, 0xAA };
             try
             {
                 string portName = portBox.Text.Substring(0, portBox.Text.IndexOf(' '));
