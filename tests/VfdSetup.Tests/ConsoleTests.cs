@@ -4,7 +4,7 @@ using Xunit;
 
 namespace VfdSetup.Tests
 {
-    // Job 7: programming the display's fields. Job 8: the hex console.
+    // Programming the display's fields, and the hex console.
     [Collection("display")]
     public class ConsoleTests
     {

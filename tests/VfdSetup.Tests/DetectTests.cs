@@ -4,7 +4,7 @@ using Xunit;
 
 namespace VfdSetup.Tests
 {
-    // Job 4: detecting the display and reading its identity.
+    // Detecting the display and reading its identity.
     [Collection("display")]
     public class DetectTests
     {

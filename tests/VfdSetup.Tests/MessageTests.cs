@@ -6,7 +6,7 @@ using Xunit;
 
 namespace VfdSetup.Tests
 {
-    // Job 5: the message lines as hex in the chosen code page. Job 12: product mode.
+    // The message lines as hex in the chosen code page, and product mode.
     [Collection("display")]
     public class MessageTests
     {

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace VfdSetup.Tests
 {
-    // Job 6: settings. Both file dialogs stop at a hidden string: their filter (16030) is not a
+    // Settings. Both file dialogs stop at a hidden string: their filter (16030) is not a
     // "text|pattern" pair, so saving and the load button go no further here; LoadSettings, which
     // the load button hands the file to, runs. The loaded lines reach the hex fields only as far
     // as their first byte (see MessageTests).

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace VfdSetup.Tests
 {
-    // Jobs 1-3: the window at start, port and model choice, the tab buttons.
+    // The window at start, port and model choice, the tab buttons.
     [Collection("display")]
     public class StartTests
     {

@@ -8,8 +8,8 @@ using Xunit;
 
 namespace VfdSetup.Tests
 {
-    // Job 9: firmware update from a file (the browse dialog stops at its hidden filter, 16324, so
-    // the path is typed). Job 10: boot and character-set images. Job 11: the flash image.
+    // Firmware update from a file (the browse dialog stops at its hidden filter, 16324, so the path
+    // is typed), the boot and character-set images, and the flash image.
     [Collection("display")]
     public class UploadTests
     {
