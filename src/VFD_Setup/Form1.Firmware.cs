@@ -158,7 +158,7 @@ namespace VFD_Setup
                             // starts the 10 version bytes.
                             for (int i = 0; i < image.Length / 2; i++)
                             {
-                                if (image[i] == (byte)'P' && image[i + 1] == (byte)'I' && image[i + 2] == (byte)'D')
+                                if (image[i] == 'P' && image[i + 1] == 'I' && image[i + 2] == 'D')
                                 {
                                     for (int t = 8; t < 80; t++)
                                     {
